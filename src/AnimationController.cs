@@ -60,11 +60,13 @@ public class AnimationController : MonoBehaviour
     void addListener()
     {
         GameController.OnSwitchGameState += onSwitchGameState;
+        OnStartAnimationFinished += onStartAnimationFinished;
     }
 
     void removeListener()
     {
         GameController.OnSwitchGameState -= onSwitchGameState;
+        OnStartAnimationFinished -= onStartAnimationFinished;
     }
 
 

@@ -352,6 +352,19 @@ public class HomeMenuController : MonoBehaviour {
 				PracticePageController.sharedInstance().ClosePracticeMenu();
 			}
 		}
+		else if (action == ButtonAction.switchScene)
+		{
+			// A battle starts as PlaySceneButton's PlayAgain does: without premium, while the mode
+			// can be chosen, the premium ad popup comes first.
+			if (!DataHelper.isPremiumPackageUnlock && DataHelper.canChoosePlayMode)
+				PopupDialogController.sharedInstance().showMessagePopup(PopupDialogController.dialogType.PlayConfirm_and_PremiumAd);
+			else
+			{
+				if (!DataHelper.canChoosePlayMode)
+					DataHelper.isTrialPlay = false;
+				AppController.SwitchScene(AppController.SceneType.Home, AppController.SceneType.GamePlay);
+			}
+		}
 
 		if (action == ButtonAction.switchPremium)
 		{

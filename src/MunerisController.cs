@@ -114,6 +114,7 @@ public class MunerisController : MonoBehaviour, Muneris.AppVersionCheck.IAppVers
 			// Subscription made in Awake; OnDestroy removes it, so the static delegate holds no
 			// destroyed controller.
 			OnMunerisEventSecondCall += processMunerisEvent;
+			AppController.OnSwitchScene += onSwitchScene;
 		}
     }
 
@@ -123,6 +124,7 @@ public class MunerisController : MonoBehaviour, Muneris.AppVersionCheck.IAppVers
 		if (isEnabled)
 		{
 			OnMunerisEventSecondCall -= processMunerisEvent;
+			AppController.OnSwitchScene -= onSwitchScene;
 		}
     }
 
@@ -137,9 +139,6 @@ public class MunerisController : MonoBehaviour, Muneris.AppVersionCheck.IAppVers
     }
 
 
-    /// <summary>
-    /// Not subscribed anywhere in this class, so it runs only if wired up from elsewhere.
-    /// </summary>
     void onSwitchScene( AppController.SceneType lastScene, AppController.SceneType nextScene )
     {
 

@@ -26,7 +26,7 @@ public class PlayScreenPopupGroup : MonoBehaviour {
                 // Each skill goes into the first unused cloud, one whose skill is none. Skills
                 // beyond the number of free clouds are dropped, and clouds that are already filled
                 // are kept.
-                if (popupClouds[i].skill == GameController.PlayerSkill.none)
+                if (popupClouds[i].skill == GameController.PlayerSkill.None)
                 {
                     popupClouds[i].InitSkillMessage(currentSkills[j]);
                     break;
@@ -41,7 +41,7 @@ public class PlayScreenPopupGroup : MonoBehaviour {
         {
             for (int i = 0; i < popupClouds.Count; i++)
             {
-                if (popupClouds[i].skill == GameController.PlayerSkill.none)
+                if (popupClouds[i].skill == GameController.PlayerSkill.None)
                 {
                     popupClouds[i].InitSkillMessage( skills[j]);
                     break;

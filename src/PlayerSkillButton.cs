@@ -32,7 +32,7 @@ public class PlayerSkillButton : MonoBehaviour {
   private void OnClick()
   {
     // fire the event
-    if (GameController.sharedInstance().currentGameState == GameController.GameState.BattleRunning) {
+    if (GameController.sharedInstance().currentGameState == GameController.GameState.Playing) {
       // Only fires while the battle is running; clicks in other states are ignored.
       BattleController.OnUseSkill(player, skill);
       GetComponent<UIButton>().isEnabled = false;
