@@ -583,8 +583,10 @@ public static class PlayScreenScene
 		{
 			GameObject star = SceneKit.Obj("Star" + (i + 1), end.Practice_winAnim.transform);
 			star.transform.localPosition = new Vector3(-80 + 80 * i, 80, 0);
-			SceneKit.Add<UI2DSprite>("Star" + (i + 1) + "On", star.transform);
-			SceneKit.Add<UI2DSprite>("Star" + (i + 1) + "Off", star.transform).gameObject.SetActive(false);
+			SceneKit.Add<UI2DSprite>("Star" + (i + 1) + "On", star.transform).gameObject.AddComponent<UILabel>().text = "*";   // labels so `show` tells the stars
+			UI2DSprite off = SceneKit.Add<UI2DSprite>("Star" + (i + 1) + "Off", star.transform);
+			off.gameObject.AddComponent<UILabel>().text = "-";
+			off.gameObject.SetActive(false);
 			end.Practice_Grade.Add(star);
 		}
 		SceneButton("NextStageButton", end.Practice_winAnim.transform, PlaySceneButton.ButtonType.PlayNextLevel, new Vector3(0, -80, 0));

@@ -17,6 +17,7 @@ public static class GameHost
 	{
 		Directory.CreateDirectory(dataPath);
 		EngineHost.Reset(dataPath, Path.Combine(AppContext.BaseDirectory, "Resources"));
+		Localization.language = "English";   // NGUI's default table, kept when the system language has no file
 		Muneris.Muneris.Reset();
 		Muneris.AppEvent.AppEvents.Reset();
 		Muneris.VirtualStore.VirtualStore.Reset();
@@ -120,6 +121,9 @@ public static class GameHost
 				output.WriteLine("label " + go.name + ": " + label.text);
 			if (IsButton(go))
 				output.WriteLine("button " + go.name + (CanTap(go) ? "" : " (off)"));
+			UISprite bar = go.GetComponent<UISprite>();
+			if (bar != null && bar.fillAmount < 1f && (go.transform.parent == null || go.transform.parent.GetComponent<UIProgressBar>() == null))   // practice timer, achievement bars
+				output.WriteLine("bar " + go.name + ": " + bar.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
 			UISlider slider = go.GetComponent<UISlider>();
 			if (slider != null)
 				output.WriteLine("slider " + go.name + ": " + slider.value.ToString("0.###", CultureInfo.InvariantCulture));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 
 /// <summary>
 /// One run of the game's host on its own data folder, driven by the console commands.
@@ -21,5 +22,25 @@ public class Session
 		foreach (string command in commands)
 			GameHost.Execute(command, output);
 		return output.ToString();
+	}
+
+	// The text of the active label NAME in `show`, or null when there is none.
+	public string Label(string name)
+	{
+		string prefix = "label " + name + ": ";
+		string line = Do("show").Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l.StartsWith(prefix));
+		return line == null ? null : line.Substring(prefix.Length);
+	}
+
+	// Whether a shown statement such as "7 × 12 = 84" is true.
+	public static bool IsTrue(string statement)
+	{
+		string[] sides = statement.Split('=');
+		string[] terms = sides[0].Trim().Split(' ');
+		int a = int.Parse(terms[0]), b = int.Parse(terms[2]);
+		if (terms[1] == "÷" && (b == 0 || a % b != 0))
+			return false;
+		int result = terms[1] == "+" ? a + b : terms[1] == "-" ? a - b : terms[1] == "×" ? a * b : a / b;
+		return result == int.Parse(sides[1].Trim());
 	}
 }

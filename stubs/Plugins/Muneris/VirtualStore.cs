@@ -56,9 +56,8 @@ namespace Muneris.VirtualStore
 	{
 		// Package id -> product ids; the start fills "premiumpack1" -> { "premium_unlock" }.
 		public static readonly Dictionary<string, string[]> Catalogue = new Dictionary<string, string[]>();
-		// False unless a test sets it: then purchases succeed and are remembered for Restore.
+		// False unless a test sets it: then the account has paid, purchases succeed and Restore answers the catalogue's packages.
 		public static bool Paid;
-		static readonly List<string> purchased = new List<string>();
 
 		public static void Purchase(string packageId)
 		{
@@ -70,8 +69,6 @@ namespace Muneris.VirtualStore
 					error = new VirtualStoreException("No payment was made for " + packageId + ".");
 				else if (!Catalogue.ContainsKey(packageId))
 					error = new VirtualStoreException("Unknown package " + packageId + ".");
-				else if (!purchased.Contains(packageId))
-					purchased.Add(packageId);
 				foreach (IPurchaseStatusCallback callback in global::Muneris.Muneris.Find<IPurchaseStatusCallback>())
 					callback.OnProductPackagePurchase(package, error);
 				if (error != null)
@@ -89,7 +86,7 @@ namespace Muneris.VirtualStore
 			{
 				List<ProductPackage> packages = new List<ProductPackage>();
 				if (Paid)
-					foreach (string id in purchased)
+					foreach (string id in Catalogue.Keys)
 						packages.Add(MakePackage(id));
 				foreach (IPurchaseStatusCallback callback in global::Muneris.Muneris.Find<IPurchaseStatusCallback>())
 					callback.OnProductPackageRestore(packages, null);
@@ -117,7 +114,6 @@ namespace Muneris.VirtualStore
 		{
 			Catalogue.Clear();
 			Paid = false;
-			purchased.Clear();
 			global::Muneris.Unity.MunerisRunner.Clear();
 		}
 	}

@@ -1,7 +1,9 @@
 // Stand-in for Prime31's Google Play Game Services plug-in (PlayGameServices, GPGManager, GPGAchievementMetadata;
-// sign-in service, not on this machine): signs in a local player and keeps unlocked achievements in memory.
+// sign-in service, not on this machine): signs in a local player; unlocked achievements stay with the player's
+// service account, kept here in GameServicesUnlocked.txt in the data folder (the game's totals rely on them across runs).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 public class GPGAchievementMetadata
 {
@@ -36,8 +38,17 @@ public static class PlayGameServices
 	public const string LocalPlayerId = "local-player";
 	// Ids of the achievements the service defines; the start fills it.
 	public static readonly List<string> DefinedAchievements = new List<string>();
-	static readonly HashSet<string> unlocked = new HashSet<string>();
 	static bool signedIn;
+
+	static string UnlockedFile
+	{
+		get { return Path.Combine(UnityEngine.Application.persistentDataPath, "GameServicesUnlocked.txt"); }
+	}
+
+	static HashSet<string> Unlocked()
+	{
+		return File.Exists(UnlockedFile) ? new HashSet<string>(File.ReadAllLines(UnlockedFile)) : new HashSet<string>();
+	}
 
 	public static void authenticate()
 	{
@@ -58,12 +69,14 @@ public static class PlayGameServices
 
 	public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
 	{
-		unlocked.Add(achievementId);
+		if (!Unlocked().Contains(achievementId))
+			File.AppendAllText(UnlockedFile, achievementId + "\n");
 	}
 
 	public static List<GPGAchievementMetadata> getAllAchievementMetadata()
 	{
 		List<GPGAchievementMetadata> list = new List<GPGAchievementMetadata>();
+		HashSet<string> unlocked = Unlocked();
 		HashSet<string> seen = new HashSet<string>();
 		foreach (string id in DefinedAchievements)
 			if (seen.Add(id))
@@ -77,11 +90,10 @@ public static class PlayGameServices
 		return list;
 	}
 
-	// Signs out, forgets unlocks and empties DefinedAchievements (fill it again after calling Reset).
+	// Signs out and empties DefinedAchievements (fill it again after calling Reset).
 	public static void Reset()
 	{
 		signedIn = false;
-		unlocked.Clear();
 		DefinedAchievements.Clear();
 	}
 }
