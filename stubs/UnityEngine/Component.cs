@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		GameObject mGameObject;
-		internal long seq;
 		internal bool awoken;    // Awake has run
 		internal bool live;      // OnEnable has run and OnDisable not since
 
@@ -62,16 +61,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
 		{
 			return mGameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			mGameObject.SendMessage(methodName, value);
-		}
-
-		public Collider collider
-		{
-			get { return mGameObject.collider; }
 		}
 
 		public ParticleSystem particleSystem

@@ -31,7 +31,6 @@ namespace UnityEngine
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
-		static long seq;
 		static int building;
 		internal static int cloning;
 		static string pendingScene;
@@ -188,13 +187,11 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
-			go.seq = ++seq;
 			objects.Add(go);
 		}
 
 		internal static void RegisterComponent(Component c)
 		{
-			c.seq = ++seq;
 			comps.Add(c);
 		}
 

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keepOnLoad;
-		internal long seq;
 		bool mActive = true;
 		Transform mTransform;
 

@@ -82,11 +82,6 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public static bool operator ==(Vector4 a, Vector4 b) => a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w;
-		public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
-
-		public override bool Equals(object o) => o is Vector4 v && v == this;
-		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
 		public override string ToString() => "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ", " + w.ToString("F1") + ")";
 	}
 

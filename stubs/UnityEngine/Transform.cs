@@ -23,10 +23,11 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentInternal; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
-		public void SetParent(Transform newParent, bool worldPositionStays = true)
+		// Keeps the world position, rotation and scale, as Unity 4 does.
+		void SetParent(Transform newParent)
 		{
 			if (newParent == parentInternal) return;
 			Vector3 pos = position;
@@ -35,13 +36,10 @@ namespace UnityEngine
 			if (parentInternal != null) parentInternal.children.Remove(this);
 			parentInternal = newParent;
 			if (newParent != null) newParent.children.Add(this);
-			if (worldPositionStays)
-			{
-				localPosition = InverseParentPoint(pos);
-				localRotation = newParent == null ? rot : Quaternion.Inverse(newParent.rotation) * rot;
-				Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
-				localScale = new Vector3(Div(scale.x, ps.x, localScale.x), Div(scale.y, ps.y, localScale.y), Div(scale.z, ps.z, localScale.z));
-			}
+			localPosition = InverseParentPoint(pos);
+			localRotation = newParent == null ? rot : Quaternion.Inverse(newParent.rotation) * rot;
+			Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
+			localScale = new Vector3(Div(scale.x, ps.x, localScale.x), Div(scale.y, ps.y, localScale.y), Div(scale.z, ps.z, localScale.z));
 			EngineHost.Refresh(gameObject);
 		}
 

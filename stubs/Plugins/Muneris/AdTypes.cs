@@ -6,7 +6,6 @@ namespace Muneris.NativeUIView
 {
 	public enum UIPosition
 	{
-		TOP_CENTER,
 		BOTTOM_CENTER
 	}
 }
@@ -15,7 +14,6 @@ namespace Muneris.BannerAd
 {
 	public class BannerAdEvent
 	{
-		public string Event;
 	}
 
 	public class BannerAdView

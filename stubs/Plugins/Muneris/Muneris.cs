@@ -41,7 +41,6 @@ namespace Muneris.AppVersionCheck
 {
 	public class NewAppVersion
 	{
-		public string Version;
 	}
 
 	public interface IAppVersionCheckCallback : IMunerisCallback

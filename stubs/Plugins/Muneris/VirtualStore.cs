@@ -13,12 +13,10 @@ namespace Muneris.VirtualStore
 	public class ProductPackageBundle
 	{
 		public Product Product;
-		public int Quantity = 1;
 	}
 
 	public class ProductPackage
 	{
-		public string PackageId;
 		public List<ProductPackageBundle> ProductPackageBundles = new List<ProductPackageBundle>();
 	}
 
@@ -96,7 +94,6 @@ namespace Muneris.VirtualStore
 		static ProductPackage MakePackage(string packageId)
 		{
 			ProductPackage package = new ProductPackage();
-			package.PackageId = packageId;
 			string[] products;
 			if (Catalogue.TryGetValue(packageId, out products))
 				foreach (string id in products)

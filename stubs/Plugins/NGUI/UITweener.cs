@@ -7,8 +7,8 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Method { Linear, EaseInOut }
+	public enum Style { Once, PingPong }
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
@@ -58,8 +58,7 @@ public abstract class UITweener : MonoBehaviour
 			EventDelegate.Execute(onFinished);
 			return;
 		}
-		if (style == Style.Loop) mFactor -= (float)Math.Floor(mFactor);
-		else if (mFactor > 1f)
+		if (mFactor > 1f)
 		{
 			mFactor = Math.Max(0f, 2f - mFactor);
 			mDirection = -1f;
@@ -74,12 +73,7 @@ public abstract class UITweener : MonoBehaviour
 
 	private void Sample(float f)
 	{
-		if (f > 0f && f < 1f)
-		{
-			if (method == Method.EaseIn) f = f * f;
-			else if (method == Method.EaseOut) f = 1f - (1f - f) * (1f - f);
-			else if (method == Method.EaseInOut) f = f * f * (3f - 2f * f);
-		}
+		if (method == Method.EaseInOut && f > 0f && f < 1f) f = f * f * (3f - 2f * f);
 		OnUpdate(f);
 	}
 
