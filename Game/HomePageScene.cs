@@ -96,7 +96,7 @@ public static class HomePageScene
 			achievements.constantAchievementDict = kept.constantAchievementDict;
 		}
 
-		BuildPopups(root, iapUI);
+		SceneKit.Popups(root).iapConfirmDialog = iapUI;
 		BuildIAPMessageReceive(root);
 	}
 
@@ -381,94 +381,6 @@ public static class HomePageScene
 	}
 
 	// ---------- popups ----------
-
-	static void BuildPopups(Transform root, HomeIAPUIView iapUI)
-	{
-		PopupDialogController popups = SceneKit.Add<PopupDialogController>("PopupDialogController", root);
-		Transform parent = popups.transform;
-
-		// Notice dialog: messages (offline, purchase results) with OK; the rating prompt with accept and cancel.
-		PopupDialogUIView notice = SceneKit.Add<PopupDialogUIView>("NoticeDialog", parent);
-		SceneKit.Sprite("NoticeBackground", notice.transform, "popup_bg");
-		notice.titleLabel = SceneKit.Label("NoticeTitle", notice.transform);
-		notice.messageLabel = SceneKit.Label("NoticeMessage", notice.transform);
-		notice.confirmBtn = SceneKit.Button("NoticeOkButton", notice.transform, notice, "closePopup").gameObject;
-		UIButton accept = SceneKit.Button("NoticeRateButton", notice.transform, notice, "closePopup");
-		accept.gameObject.AddComponent<MunerisButton>().type = MunerisButton.BtnType.RateUs;
-		notice.acceptBtn = accept.gameObject;
-		notice.cancelBtn = SceneKit.Button("NoticeCancelButton", notice.transform, notice, "closePopup").gameObject;
-		notice.acceptBtn.SetActive(false);
-		notice.cancelBtn.SetActive(false);
-		notice.gameObject.SetActive(false);
-		popups.noticeDialog = notice;
-
-		popups.iapConfirmDialog = iapUI;
-
-		// Premium ad popup shown before a battle: trial play (premium skills to try) or free play.
-		AdPopupUIView ad = SceneKit.Add<AdPopupUIView>("PremiumAdPopup", parent);
-		SceneKit.Sprite("AdBackground", ad.transform, "popup_bg");
-		ad.ads = new List<GameObject>();
-		for (int i = 1; i <= 3; i++)
-			ad.ads.Add(SceneKit.Sprite("Ad" + i, ad.transform, "ad_" + i).gameObject);
-		ad.adItems_parent = SceneKit.Obj("AdItems", ad.transform);
-		ad.adIcons_parent = SceneKit.Obj("AdIcons", ad.transform);
-		string[] skills = { "SwapAnswer", "MirrorQuestion", "CrackScreen", "Shield", "AddLife" };
-		for (int i = 0; i < skills.Length; i++)
-		{
-			GameObject item = SceneKit.Obj("AdItem" + skills[i], ad.adItems_parent.transform);
-			SceneKit.Label("AdItem" + skills[i] + "Text", item.transform, skills[i]);
-			item.SetActive(false);
-			GameObject icon = SceneKit.Obj("AdIcon" + skills[i], ad.adIcons_parent.transform);
-			icon.transform.localPosition = new Vector3(-200f + 100f * i, 0f, 0f);
-			icon.AddComponent<UI2DSprite>();
-		}
-		UIButton trial = SceneKit.Button("TrialPlayButton", ad.transform);
-		trial.onClick.Add(new EventDelegate(() => popups.onButtonClick(PopupDialogController.dialogType.PlayConfirm_and_PremiumAd, PopupDialogController.ButtonAction.TrialPlay)));
-		trial.onClick.Add(new EventDelegate(ad, "beginGamePlay"));
-		UIButton free = SceneKit.Button("FreePlayButton", ad.transform);
-		free.onClick.Add(new EventDelegate(() => popups.onButtonClick(PopupDialogController.dialogType.PlayConfirm_and_PremiumAd, PopupDialogController.ButtonAction.FreePlay)));
-		free.onClick.Add(new EventDelegate(ad, "beginGamePlay"));
-		MunerisBtn("AdUpgradeButton", ad.transform, MunerisButton.BtnType.IAP);
-		SceneKit.Button("AdCloseButton", ad.transform).onClick.Add(new EventDelegate(() => popups.closePopup(PopupDialogController.dialogType.PlayConfirm_and_PremiumAd)));
-		ad.gameObject.SetActive(false);
-		popups.adPopup = ad;
-
-		// Parental gate: an arithmetic question in front of every store or web action; locked for 24 hours after too many misses.
-		InputDialogUIView gate = SceneKit.Add<InputDialogUIView>("ParentalGate", parent);
-		gate.dialogType = PopupDialogController.dialogType.ParentalGate;
-		SceneKit.Sprite("GateBackground", gate.transform, "popup_bg");
-		gate.titleLabel = SceneKit.Label("GateTitle", gate.transform);
-		gate.authenticSet = SceneKit.Obj("GateQuestion", gate.transform);
-		gate.messageLabel = SceneKit.Label("GateQuestionText", gate.authenticSet.transform);
-		GameObject input = SceneKit.Obj("GateAnswer", gate.authenticSet.transform);
-		input.AddComponent<BoxCollider>();
-		gate.textField = input.AddComponent<UIInput>();
-		SceneKit.Button("GateSubmitButton", gate.authenticSet.transform, gate, "SubmitInput");
-		gate.unauthorizedSet = SceneKit.Obj("GateLocked", gate.transform);
-		SceneKit.Label("GateLockedText", gate.unauthorizedSet.transform, "Too many wrong answers. Try again in");
-		gate.timerLabel = SceneKit.Label("GateTimer", gate.unauthorizedSet.transform);
-		gate.unauthorizedSet.SetActive(false);
-		SceneKit.Button("GateCloseButton", gate.transform).onClick.Add(new EventDelegate(() => popups.closePopup(PopupDialogController.dialogType.ParentalGate)));
-		gate.gameObject.SetActive(false);
-		popups.parentalGatePopup = gate;
-
-		// Loading (purchase, restore, achievements) and cover.
-		popups.loadingCoverObject = SceneKit.Obj("LoadingCoverObject", parent).transform;
-		popups.loadingCoverObject.gameObject.AddComponent<BoxCollider>();
-		UISprite loadingSprite = SceneKit.Sprite("LoadingCover", popups.loadingCoverObject, "black");
-		loadingSprite.alpha = 0f;
-		popups.loadingCover = loadingSprite.transform;
-		popups.loadingLabel = SceneKit.Label("LoadingLabel", popups.loadingCoverObject, "Loading...");
-		popups.loadingLabel.gameObject.SetActive(false);
-		popups.loadingCoverObject.gameObject.SetActive(false);
-
-		popups.CoverObject = SceneKit.Obj("CoverObject", parent).transform;
-		popups.CoverObject.gameObject.AddComponent<BoxCollider>();
-		UISprite cover = SceneKit.Sprite("Cover", popups.CoverObject, "black");
-		cover.alpha = 0f;
-		popups.Cover_UI = cover.transform;
-		popups.CoverObject.gameObject.SetActive(false);
-	}
 
 	static void BuildIAPMessageReceive(Transform root)
 	{

@@ -9,15 +9,6 @@ using UnityEngine;
 /// </summary>
 public static class PlayScreenScene
 {
-	static readonly GameController.PlayerSkill[] AllSkills =
-	{
-		GameController.PlayerSkill.SwapOX,
-		GameController.PlayerSkill.ReflectQuestion,
-		GameController.PlayerSkill.Shield,
-		GameController.PlayerSkill.CrackScreen,
-		GameController.PlayerSkill.AddLife
-	};
-
 	const int SkillSlots = 3;     // skill containers per panel = selection slots per side
 	const int RecoverySignals = 3;
 
@@ -27,7 +18,7 @@ public static class PlayScreenScene
 		InGameSettings settings = SceneKit.Add<InGameSettings>("InGameSettings");
 		settings.startCountdownSec = 3;
 		settings.PlayerSkillList = new List<InGameSettings.SkillInfo>();
-		foreach (GameController.PlayerSkill skill in AllSkills)
+		foreach (GameController.PlayerSkill skill in SceneKit.AllSkills)
 		{
 			InGameSettings.SkillInfo info = new InGameSettings.SkillInfo();
 			info.skillname = skill;
@@ -202,7 +193,7 @@ public static class PlayScreenScene
 		// exists at its Awake), and as a child of "UI Root" it is destroyed before BattleController, so its OnDestroy can
 		// still unhook.
 		SceneKit.Add<PracticePageController>("PracticePageController");
-		BuildPopups(uiRoot);
+		SceneKit.Popups(uiRoot);
 	}
 
 	// ======================================================================================
@@ -334,9 +325,9 @@ public static class PlayScreenScene
 		}
 
 		selection.skillButtonList = new List<PlayerSkillButton>();
-		for (int i = 0; i < AllSkills.Length; i++)
+		for (int i = 0; i < SceneKit.AllSkills.Length; i++)
 		{
-			GameController.PlayerSkill skill = AllSkills[i];
+			GameController.PlayerSkill skill = SceneKit.AllSkills[i];
 			Transform home = SceneKit.Obj(side + "SkillHome" + (i + 1), selection.transform).transform;
 			home.localPosition = new Vector3(-240 + 120 * i, -40, 0);
 			GameObject item = SceneKit.Obj(side + skill, home);
@@ -655,102 +646,5 @@ public static class PlayScreenScene
 		close.onClick.Add(new EventDelegate(delegate { view.SetActive(false); }));
 		// Active at load: its Awake subscribes to the game end, then hides it.
 		return report;
-	}
-
-	// ======================================================================================
-	// popups the play screen uses: rate-us / notice, premium ad, parental gate, loading, cover
-	// ======================================================================================
-
-	static void BuildPopups(Transform uiRoot)
-	{
-		PopupDialogController popups = SceneKit.Add<PopupDialogController>("PopupDialogController", uiRoot);
-		Transform p = popups.transform;
-
-		// Notice dialog (rate us, offline and store messages).
-		PopupDialogUIView notice = SceneKit.Add<PopupDialogUIView>("NoticeDialog", p);
-		SceneKit.Sprite("NoticeBackground", notice.transform, "dialog_bg");
-		notice.titleLabel = SceneKit.Label("NoticeTitle", notice.transform, "");
-		notice.messageLabel = SceneKit.Label("NoticeMessage", notice.transform, "");
-		notice.confirmBtn = SceneKit.Button("NoticeOkButton", notice.transform, notice, "closePopup").gameObject;
-		UIButton rate = SceneKit.Button("NoticeRateButton", notice.transform, notice, "closePopup");
-		rate.gameObject.AddComponent<MunerisButton>().type = MunerisButton.BtnType.RateUs;
-		notice.acceptBtn = rate.gameObject;
-		notice.cancelBtn = SceneKit.Button("NoticeCancelButton", notice.transform, notice, "closePopup").gameObject;
-		notice.acceptBtn.SetActive(false);
-		notice.cancelBtn.SetActive(false);
-		notice.gameObject.SetActive(false);
-		popups.noticeDialog = notice;
-
-		// Premium ad popup (play again when not premium): trial or free play, or buy.
-		AdPopupUIView ad = SceneKit.Add<AdPopupUIView>("PremiumAdPopup", p);
-		SceneKit.Sprite("PremiumAdBackground", ad.transform, "ad_bg");
-		ad.ads = new List<GameObject>();
-		for (int i = 0; i < 2; i++)
-			ad.ads.Add(SceneKit.Add<UI2DSprite>("AdSprite" + (i + 1), ad.transform).gameObject);
-		ad.adItems_parent = SceneKit.Obj("AdItems", ad.transform);
-		ad.adIcons_parent = SceneKit.Obj("AdIcons", ad.transform);
-		for (int i = 0; i < AllSkills.Length; i++)
-		{
-			SceneKit.Add<UI2DSprite>("AdItem" + AllSkills[i], ad.adItems_parent.transform).gameObject.SetActive(false);
-			SceneKit.Add<UI2DSprite>("AdIcon" + AllSkills[i], ad.adIcons_parent.transform).transform.localPosition = new Vector3(-160 + 80 * i, 0, 0);
-		}
-		UIButton trial = SceneKit.Button("TrialPlayButton", ad.transform);
-		trial.onClick.Add(new EventDelegate(delegate
-		{
-			PopupDialogController.sharedInstance().onButtonClick(PopupDialogController.dialogType.PlayConfirm_and_PremiumAd, PopupDialogController.ButtonAction.TrialPlay);
-			ad.beginGamePlay();
-		}));
-		UIButton free = SceneKit.Button("FreePlayButton", ad.transform);
-		free.onClick.Add(new EventDelegate(delegate
-		{
-			PopupDialogController.sharedInstance().onButtonClick(PopupDialogController.dialogType.PlayConfirm_and_PremiumAd, PopupDialogController.ButtonAction.FreePlay);
-			ad.beginGamePlay();
-		}));
-		UIButton buy = SceneKit.Button("AdUpgradeButton", ad.transform);
-		buy.gameObject.AddComponent<MunerisButton>().type = MunerisButton.BtnType.IAP;
-		UIButton adClose = SceneKit.Button("AdCloseButton", ad.transform);
-		adClose.onClick.Add(new EventDelegate(delegate { PopupDialogController.sharedInstance().closePopup(PopupDialogController.dialogType.PlayConfirm_and_PremiumAd); }));
-		ad.gameObject.SetActive(false);
-		popups.adPopup = ad;
-
-		// Parental gate in front of rate us and the purchase.
-		InputDialogUIView gate = SceneKit.Add<InputDialogUIView>("ParentalGate", p);
-		gate.dialogType = PopupDialogController.dialogType.ParentalGate;
-		SceneKit.Sprite("GateBackground", gate.transform, "dialog_bg");
-		gate.authenticSet = SceneKit.Obj("GateQuestion", gate.transform);
-		gate.titleLabel = SceneKit.Label("GateTitle", gate.authenticSet.transform, "");
-		gate.messageLabel = SceneKit.Label("GateQuestionText", gate.authenticSet.transform, "");
-		GameObject input = SceneKit.Obj("GateAnswer", gate.authenticSet.transform);
-		input.AddComponent<BoxCollider>();
-		gate.textField = input.AddComponent<UIInput>();
-		SceneKit.Button("GateSubmitButton", gate.authenticSet.transform, gate, "SubmitInput");
-		gate.unauthorizedSet = SceneKit.Obj("GateLocked", gate.transform);
-		gate.timerLabel = SceneKit.Label("GateTimer", gate.unauthorizedSet.transform, "");
-		gate.unauthorizedSet.SetActive(false);
-		UIButton gateClose = SceneKit.Button("GateCloseButton", gate.transform);
-		gateClose.onClick.Add(new EventDelegate(delegate { PopupDialogController.sharedInstance().closePopup(PopupDialogController.dialogType.ParentalGate); }));
-		gate.gameObject.SetActive(false);
-		popups.parentalGatePopup = gate;
-
-		// Loading cover.
-		GameObject loading = SceneKit.Obj("LoadingCoverObject", p);
-		UISprite loadingSprite = SceneKit.Sprite("LoadingCover", loading.transform, "cover");
-		loadingSprite.depth = 100;
-		loadingSprite.alpha = 0f;
-		popups.loadingCover = loadingSprite.transform;
-		popups.loadingLabel = SceneKit.Label("LoadingLabel", loading.transform, "");
-		popups.loadingLabel.gameObject.SetActive(false);
-		popups.loadingCoverObject = loading.transform;
-		loading.SetActive(false);
-
-		// Whole-screen cover (trial skill descriptions: a tap anywhere on it closes them).
-		GameObject cover = SceneKit.Obj("CoverObject", p);
-		cover.AddComponent<BoxCollider>();
-		UISprite coverSprite = SceneKit.Sprite("Cover", cover.transform, "cover");
-		coverSprite.depth = 90;
-		coverSprite.alpha = 0f;
-		popups.CoverObject = cover.transform;
-		popups.Cover_UI = coverSprite.transform;
-		cover.SetActive(false);
 	}
 }
