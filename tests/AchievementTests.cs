@@ -19,14 +19,14 @@ public class AchievementTests
 		Assert.Equal("You win!", game.Label("BlueResultTitle"));
 	}
 
-	static T Part<T>(string name) where T : Component
+	static UISprite Sprite(string name)
 	{
-		return EngineHost.AllGameObjects().First(go => go.name == name).GetComponent<T>();
+		return Session.Find(name).GetComponent<UISprite>();
 	}
 
 	static bool Marked(string row)
 	{
-		return Part<UISprite>(row).color == Color.white;
+		return Sprite(row).color == Color.white;
 	}
 
 	static int State(string id)
@@ -41,7 +41,7 @@ public class AchievementTests
 		game.Do("wait 3", "click AchievementButton", "wait 1");
 		Assert.Equal("0", game.Label("BlueCorrectCount"));
 		Assert.False(Marked("Milestone10Blue"));
-		Assert.Equal(1f, Part<UISprite>("BlueBar").fillAmount);
+		Assert.Equal(1f, Sprite("BlueBar").fillAmount);
 		game.Do("click AchievementCloseButton", "wait 1");
 
 		PlayBlueWin(game);
@@ -53,15 +53,15 @@ public class AchievementTests
 		Assert.False(Marked("Milestone20Blue"));
 		Assert.False(Marked("Milestone10Red"));
 		// The bar is a mask over the fill: the part below the reached 10 (one row of six) is uncovered.
-		Assert.Equal(1f - 1f / 6f, Part<UISprite>("BlueBar").fillAmount, 3);
-		Assert.Equal(1f, Part<UISprite>("RedBar").fillAmount);
+		Assert.Equal(1f - 1f / 6f, Sprite("BlueBar").fillAmount, 3);
+		Assert.Equal(1f, Sprite("RedBar").fillAmount);
 
 		game.Do("click AchievementCloseButton", "wait 1");
 		PlayBlueWin(game);
 		game.Do("click HomeButton", "wait 3", "click AchievementButton", "wait 1");
 		Assert.Equal((2 * blue).ToString(), game.Label("BlueCorrectCount"));
 		Assert.True(Marked("Milestone20Blue"));
-		Assert.True(Part<UISprite>("BlueBar").fillAmount < 1f - 1f / 6f);
+		Assert.True(Sprite("BlueBar").fillAmount < 1f - 1f / 6f);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -95,10 +95,7 @@ public class HomeMenuTests
 	{
 		Session game = new Session();
 		game.Do("wait 3", "click SettingButton", "click PrivacyButton");
-		string[] terms = game.Label("GateQuestionText").Split(' ');
-		int a = int.Parse(terms[0]), b = int.Parse(terms[2]);
-		int answer = terms[1] == "+" ? a + b : terms[1] == "-" ? a - b : terms[1] == "×" ? a * b : a / b;
-		game.Do("type GateAnswer " + answer, "click GateSubmitButton", "wait 1");
+		game.PassGate();
 		Assert.Null(game.Label("GateQuestionText"));
 		Assert.Contains("event privacypolicy", game.Do("events"));
 

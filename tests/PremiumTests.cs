@@ -10,25 +10,12 @@ using Xunit;
 /// </summary>
 public class PremiumTests
 {
-	// The parental gate's sum ("43 - 33 = ?") answered.
-	static string GateAnswer(Session game)
-	{
-		string[] terms = game.Label("GateQuestionText").Split(' ');
-		int a = int.Parse(terms[0]), b = int.Parse(terms[2]);
-		return (terms[1] == "+" ? a + b : a - b).ToString();
-	}
-
-	static void PassGate(Session game)
-	{
-		game.Do("type GateAnswer " + GateAnswer(game), "click GateSubmitButton", "wait 1");
-	}
-
 	// Buys premium through the upgrade page with the store switched to paid.
 	static void BuyPremium(Session game)
 	{
 		VirtualStore.Paid = true;
 		game.Do("wait 3", "click UpgradeButton", "click BuyPremiumButton");
-		PassGate(game);
+		game.PassGate();
 		game.Do("click NoticeOkButton");
 	}
 
@@ -75,7 +62,7 @@ public class PremiumTests
 		game.Do("wait 0.1", "click GateCloseButton", "click PrivacyButton");
 		Assert.Equal(string.Empty, DataHelper.ParentalUnlockTime);
 		Assert.Equal(DataHelper.DefaultFailAttemptTimes, DataHelper.FailedAttempt);
-		PassGate(game);
+		game.PassGate();
 		Assert.Contains("event privacypolicy", game.Do("events"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -85,13 +72,13 @@ public class PremiumTests
 	{
 		Session game = new Session();
 		game.Do("wait 3", "click UpgradeButton", "click BuyPremiumButton");
-		PassGate(game);
+		game.PassGate();
 		Assert.Equal("Purchase failed. No payment was made.", game.Label("NoticeMessage"));
 		Assert.Contains("event PurchaseFailed", game.Do("events"));
 
 		// An unpaid restore answers no packages either.
 		game.Do("click NoticeOkButton", "click SettingButton", "click RestoreButton");
-		PassGate(game);
+		game.PassGate();
 		Assert.False(DataHelper.isPremiumPackageUnlock);
 		Assert.DoesNotContain("isPremiumMode=true", game.Do("show"));
 		Assert.True(Shown(game, "button RestoreButton"));
@@ -104,7 +91,7 @@ public class PremiumTests
 		Session game = new Session();
 		VirtualStore.Paid = true;
 		game.Do("wait 3", "click UpgradeButton", "click BuyPremiumButton");
-		PassGate(game);
+		game.PassGate();
 		Assert.Equal("Purchase successful. Premium is unlocked!", game.Label("NoticeMessage"));
 		Assert.True(DataHelper.isPremiumPackageUnlock);
 		Assert.True(Shown(game, "animator HomeIAPUI: isPremiumMode=true isVisible=false"));
@@ -119,7 +106,7 @@ public class PremiumTests
 		VirtualStore.Paid = true;
 		game.Do("wait 3", "click SettingButton", "click RestoreButton");
 		Assert.False(DataHelper.isPremiumPackageUnlock);   // nothing before the gate is answered
-		PassGate(game);
+		game.PassGate();
 		Assert.Equal("Restore complete. Premium is unlocked!", game.Label("NoticeMessage"));
 		Assert.True(DataHelper.isPremiumPackageUnlock);
 		Assert.False(Shown(game, "button RestoreButton"));

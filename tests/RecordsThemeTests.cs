@@ -6,11 +6,6 @@ using Xunit;
 
 public class RecordsThemeTests
 {
-	static GameObject Find(string name)
-	{
-		return EngineHost.AllGameObjects().First(go => go.name == name);
-	}
-
 	[Fact]
 	public void TheRecordsViewListsUpToFiveLinesOfRecordTxtWithWinAndLoseMarked()
 	{
@@ -37,15 +32,15 @@ public class RecordsThemeTests
 	{
 		Session game = new Session();
 		game.Do("wait 3");
-		Assert.False(Find("XmasOrnament").activeSelf);
-		Assert.Equal("home_bg", Find("HomeBackground").GetComponent<UISprite>().spriteName);
+		Assert.False(Session.Find("XmasOrnament").activeSelf);
+		Assert.Equal("home_bg", Session.Find("HomeBackground").GetComponent<UISprite>().spriteName);
 
 		ThemeController.sharedInstance().currentTheme = ThemeController.ThemeStyle.Xmas;
 		Application.LoadLevel("HomePage");
 		game.Do("wait 1");
-		Assert.True(Find("XmasOrnament").activeSelf);
-		Assert.Equal("home_bg_xmas", Find("HomeBackground").GetComponent<UISprite>().spriteName);
-		Assert.Equal("btn_start_xmas", Find("StartButton").GetComponent<UISprite>().spriteName);
+		Assert.True(Session.Find("XmasOrnament").activeSelf);
+		Assert.Equal("home_bg_xmas", Session.Find("HomeBackground").GetComponent<UISprite>().spriteName);
+		Assert.Equal("btn_start_xmas", Session.Find("StartButton").GetComponent<UISprite>().spriteName);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

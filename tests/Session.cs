@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 
 /// <summary>
 /// One run of the game's host on its own data folder, driven by the console commands.
@@ -30,6 +31,20 @@ public class Session
 		string prefix = "label " + name + ": ";
 		string line = Do("show").Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l.StartsWith(prefix));
 		return line == null ? null : line.Substring(prefix.Length);
+	}
+
+	// Answers the parental gate's sum ("43 - 33 = ?") right.
+	public void PassGate()
+	{
+		string[] terms = Label("GateQuestionText").Split(' ');
+		int a = int.Parse(terms[0]), b = int.Parse(terms[2]);
+		Do("type GateAnswer " + (terms[1] == "+" ? a + b : a - b), "click GateSubmitButton", "wait 1");
+	}
+
+	// The first object named NAME, active or not.
+	public static GameObject Find(string name)
+	{
+		return EngineHost.AllGameObjects().First(go => go.name == name);
 	}
 
 	// Whether a shown statement such as "7 × 12 = 84" is true.
