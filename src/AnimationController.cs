@@ -76,6 +76,7 @@ public class AnimationController : MonoBehaviour
     {
         Debug.Log("onStartAnimationFinished");
         stopStartEffect();
+        GameController.OnSwitchGameState -= onSwitchGameState;
     }
 
     void onSwitchGameState(GameController.GameState prev, GameController.GameState next)

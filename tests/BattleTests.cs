@@ -58,6 +58,17 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void PausingDuringTheCountdownAndContinuingStartsTheBattleOnce()
+	{
+		Session game = new Session();
+		game.Do("wait 3", "click StartButton", "click TwoPlayerButton", "click Level1Button", "click FreePlayButton", "wait 3");
+		Assert.NotNull(game.Label("RedCountdown"));
+		game.Do("click PauseButton", "click ContinueButton", "wait 5");
+		Assert.NotNull(game.Label("RedQuestion"));
+		Assert.Null(game.Label("RedCountdown"));   // no second countdown over the started battle
+	}
+
+	[Fact]
 	public void AWrongAnswerLocksOnlyThatPanelForPanelLockDuration()
 	{
 		Session game = StartBattle();

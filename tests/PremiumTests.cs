@@ -127,6 +127,8 @@ public class PremiumTests
 		Assert.Null(game.Label("BlueCloud1Title"));
 		game.Do("wait 5");
 		Assert.NotNull(game.Label("BlueQuestion"));
+		Assert.Null(game.Label("BlueCloud1Title"));   // the descriptions and the cover stay away
+		Assert.False(Shown(game, "button CoverObject"));
 		Assert.True(Shown(game, "button BlueSwapOX"));
 		Assert.False(Shown(game, "button BlueShield"));   // only the two trial skills
 
