@@ -5,11 +5,11 @@ using Xunit;
 // Job 5: the two-player battle, played through the host from the home screen.
 public class BattleTests
 {
-	// Home -> battle menu -> level 1 -> free (or trial) play; waits through the countdown.
-	static Session StartBattle(string play = "FreePlayButton")
+	// Home -> battle menu -> level 1 -> free (or trial) play; by default waits through the countdown.
+	static Session StartBattle(string play = "FreePlayButton", string wait = "wait 7")
 	{
 		Session game = new Session();
-		game.Do("wait 3", "click StartButton", "click TwoPlayerButton", "click Level1Button", "click " + play, "wait 7");
+		game.Do("wait 3", "click StartButton", "click TwoPlayerButton", "click Level1Button", "click " + play, wait);
 		return game;
 	}
 
@@ -60,8 +60,7 @@ public class BattleTests
 	[Fact]
 	public void PausingDuringTheCountdownAndContinuingStartsTheBattleOnce()
 	{
-		Session game = new Session();
-		game.Do("wait 3", "click StartButton", "click TwoPlayerButton", "click Level1Button", "click FreePlayButton", "wait 3");
+		Session game = StartBattle(wait: "wait 3");
 		Assert.NotNull(game.Label("RedCountdown"));
 		game.Do("click PauseButton", "click ContinueButton", "wait 5");
 		Assert.NotNull(game.Label("RedQuestion"));
