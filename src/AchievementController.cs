@@ -199,11 +199,10 @@ public class AchievementController : MonoBehaviour
 		if (achievementUI != null)
 		{
 			Debug.Log ("LoadAchievementMetadata");
-			metadataLoaded(PlayGameServices.getAllAchievementMetadata());
-			// The loading popup opens after metadataLoaded has run; a success path inside
-			// metadataLoaded closes it first, so this popup may stay open until its 10 second
-			// timeout.
+			// The loading popup opens before metadataLoaded runs, so a successful load closes it;
+			// otherwise it closes after its 10 second timeout.
 			PopupDialogController.sharedInstance ().showLoading (10f);
+			metadataLoaded(PlayGameServices.getAllAchievementMetadata());
 		}
 	}
 
@@ -211,10 +210,11 @@ public class AchievementController : MonoBehaviour
 	{
 		if (isEnable == false)
 		{
-			AuthenticatePlayer();
-			// The callback is stored after authenticate starts, so it is only picked up if the
-			// authentication event arrives later; showAchievements is called either way.
+			// The callback is stored before authenticate starts, so the achievements screen opens
+			// once the player is signed in, not before.
 			ActionBeforeAuthenticate = showGameServiceAchievement;
+			AuthenticatePlayer();
+			return;
 		}
 		PlayGameServices.showAchievements();
 	}
@@ -344,10 +344,12 @@ public class AchievementController : MonoBehaviour
 		if (ActionBeforeAuthenticate != null)
 		{
 			ActionBeforeAuthenticate();
+			ActionBeforeAuthenticate = null;
 		}
-		// An empty param skips the owner log, which is the path taken on a login state change.
+		// An empty param skips the owner id, which is the path taken on a login state change.
 		if(param != string.Empty)
 		{
+			ownerId = param;
 			Debug.Log ("-- playerAuthenticated w/ ownerId -- : " + ownerId);
 		}
 	}
@@ -450,7 +452,7 @@ public class AchievementController : MonoBehaviour
 								achieveItemDict.Add(achievement.totalStep, new GameObject());
 							}
 						}
-						else if(achieveItemDict.Keys.Any(key => key.Contains(achievement.totalStep.ToString())) == false)
+						else if(achieveItemDict.Keys.Any(key => key.Equals(achievement.totalStep.ToString())) == false)
 						{
 							if( achievementUI != null)
 							{
@@ -468,7 +470,7 @@ public class AchievementController : MonoBehaviour
 							{
 								for(int index =0 ;index< achieveItemDict.Count;index ++)
 								{
-									if(achieveItemDict.Keys.ToList()[index].Contains(achievement.totalStep))
+									if(achieveItemDict.Keys.ToList()[index].Equals(achievement.totalStep))
 									{
 										achieveItemObj = achieveItemDict.Values.ToList()[index];
 										break;

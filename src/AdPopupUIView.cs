@@ -31,21 +31,21 @@ public class AdPopupUIView : UIView {
 
 		do
 		{
-			// Unity's int Random.Range excludes the upper bound, so the last ad in the list is
-			// never picked; with one ad the range is empty and 0 is returned.
-			tempRan = Random.Range(0, ads.Count-1);
+			// Unity's int Random.Range excludes the upper bound, so any ad in the list can be picked.
+			tempRan = Random.Range(0, ads.Count);
 			Debug.Log("-- RANDOM RANGE DEBUG: CURRENT RANDOM " +  tempRan);
 			
 			ranLoopCt++; // Maximum of number of ads loop
+			tempCheck = false;
 
-			// This scan marks a duplicate as soon as any ad is in shownAds, whatever tempRan is,
-			// so the loop ends only after ads.Count tries.
+			// Only the drawn ad is checked against shownAds, so the loop ends at the first ad not
+			// shown yet, or after ads.Count tries.
 			for(int i=0; i< ads.Count; i++)
 			{
 				for(int j=0; j< shownAds.Count; j++)
 				{
 					// If the checking ad sprite is contained in shownAd list, indicate as duplicate
-					if(ads[i] == shownAds[j])
+					if(i == tempRan && ads[i] == shownAds[j])
 					{
 						tempCheck = true;
 					}

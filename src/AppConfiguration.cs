@@ -27,9 +27,9 @@ public class AppConfiguration : MonoBehaviour {
     }
 
     public static AppConfiguration createDemo() {
-        // Constructing a MonoBehaviour with new leaves it unattached to any GameObject, so Unity
-        // features such as inspector-set lists are unavailable on it.
-        AppConfiguration instance = new AppConfiguration();
+        // A MonoBehaviour lives on a GameObject; one made with new is unattached and compares
+        // equal to null.
+        AppConfiguration instance = new GameObject("AppConfiguration").AddComponent<AppConfiguration>();
         return instance;
     }
 

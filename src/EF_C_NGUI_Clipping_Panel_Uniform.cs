@@ -113,7 +113,7 @@ public class EF_C_NGUI_Clipping_Panel_Uniform : MonoBehaviour
 		tOrigin.transform.localScale = sFinal;
 
 		// also scale the question label
-		if(questionLabel != null)
+		if(questionLabel != null && panel != null)
 		{
 			// Grows by the same ratio as the clip, e.g. 300 × 1200 / 400 = 900, truncated to int.
 			questionLabel.SetDimensions((int)(initQuestionDimension.x * panel.clipRange.z/ clipSize.z)
@@ -121,7 +121,7 @@ public class EF_C_NGUI_Clipping_Panel_Uniform : MonoBehaviour
 		}
 
 		// also scale the sprite
-		if(ui2DSprite != null)
+		if(ui2DSprite != null && panel != null)
 		{
 			ui2DSprite.SetDimensions((int)(initSpriteDimension.x * panel.clipRange.z/ clipSize.z)
 			                            , (int)(initSpriteDimension.y * panel.clipRange.w/ clipSize.w));

@@ -222,15 +222,14 @@ public class GameController : MonoBehaviour
 					// EachQuestionTime minus the remaining time, for example 6 - 4.3 = 1.7.
 					string TimeGroup = "0.0";
 					// Bucket rule: under 10 s rounds to one decimal, under 20 s to a whole number,
-					// above that fixed ranges; the practice branch tests remaining time, not time
-					// used.
-					if (singleQuestionTime < 10f) {
+					// above that fixed ranges, all by the time used.
+					if (EachQuestionTime - singleQuestionTime < 10f) {
 						TimeGroup = Math.Round (EachQuestionTime - singleQuestionTime, 1, MidpointRounding.AwayFromZero).ToString ();
-					} else if (singleQuestionTime < 20f) {
+					} else if (EachQuestionTime - singleQuestionTime < 20f) {
 						TimeGroup = Math.Round (EachQuestionTime - singleQuestionTime, MidpointRounding.AwayFromZero).ToString ();
-					} else if (singleQuestionTime < 40f) {
+					} else if (EachQuestionTime - singleQuestionTime < 40f) {
 						TimeGroup = "20.0 - 39.9";
-					} else if (singleQuestionTime < 60f) {
+					} else if (EachQuestionTime - singleQuestionTime < 60f) {
 						TimeGroup = "40.0 - 59.9";
 					} else {
 						TimeGroup = "60.0 - 1000.0";
@@ -320,8 +319,8 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called once per new question; it also clears confirmedPlayer so end-of-game confirmations
-	/// count again from zero.
+	/// Called once per new question; it also clears confirmedPlayer and winPlayer so end-of-game
+	/// confirmations count again from zero.
 	/// </summary>
 	public void onQuestionShown(){
 		hasSomeoneAnswered = false;	
@@ -333,6 +332,7 @@ public class GameController : MonoBehaviour
 			singleQuestionTime = 0;
 		}
 		confirmedPlayer = playerEnum.None;
+		winPlayer = playerEnum.None;
 
 
 

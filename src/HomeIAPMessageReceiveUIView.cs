@@ -9,6 +9,7 @@ public class HomeIAPMessageReceiveUIView : UIView {
 	public UILabel messageLabel;
 
 	private static HomeIAPMessageReceiveUIView _instance; //< @brief	instance of Singleton class
+	private static GameObject keptPopup; // the popup kept from the last load
 	
 	public static HomeIAPMessageReceiveUIView sharedInstance()
 	{
@@ -29,10 +30,13 @@ public class HomeIAPMessageReceiveUIView : UIView {
 	}
 
 	/// <summary>
-	/// Only messagePopup survives scene loads, not this component's own object.
+	/// Only messagePopup survives scene loads, not this component's own object; the one kept from
+	/// an earlier load gives way to it.
 	/// </summary>
 	void Start () {
-		DontDestroyOnLoad(messagePopup);
+		if (keptPopup != null)
+			Destroy(keptPopup);
+		DontDestroyOnLoad(keptPopup = messagePopup);
 	}
 	
 	public void showMessagePopup(bool isShowPopup, string message)

@@ -281,9 +281,8 @@ public class HomeMenuController : MonoBehaviour {
 
 			else if(type == ButtonType.Customize)
 			{
-				// This checks Setting, not Customize, so opening customize from settings is
-				// ignored and reopening customize reruns the transition.
-				if (currentMenu == MenuType.Setting)
+				// Already on customize: the tap changes nothing.
+				if (currentMenu == MenuType.Customize)
 				{
 					Debug.Log("Already in customize page");
 				}

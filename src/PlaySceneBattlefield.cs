@@ -230,10 +230,12 @@ public class PlaySceneBattlefield : MonoBehaviour {
             if (t.currentState != TroopObject.State.Dying) {
               shouldChange = false;
             }
-            else if (t.currentState == TroopObject.State.Dying && amountLeft > 0) {
-              // A point holding two dying troops would add the same key twice and throw.
+            else if (t.currentState == TroopObject.State.Dying && amountLeft > 0 && !targetedPoints.ContainsKey(i)) {
+              // A point is queued once; waitForDying refills it when the troop dies, so it is not
+              // refilled now as well.
               targetedPoints.Add(i,t.transform);
               amountLeft --;
+              shouldChange = false;
             }
           }
         }

@@ -149,12 +149,12 @@ public class PlaySceneGameEnd : MonoBehaviour {
                 // A finished last level means Level + 1 exceeds the total. For example, with Level
                 // 5 of 5 the check is 6 > 5.
                 if(PlayerPrefs.GetInt("Level", 1) + 1 > GameController.sharedInstance().TotalPracticeLevels) {
-                    // The winner's enum value is added to the stored status only when the status
-                    // differs from it. The achievement unlocks when the stored value reaches
-                    // exactly 3.
-                    if(PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) != ((int) winner)) {
+                    // The played side's enum value (Red 1, Blue 2) is added to the stored status
+                    // once. The achievement unlocks when both sides are in, at exactly 3.
+                    int side = (int) (PlayerPrefs.GetString("PlaySide", "Red") == ("Red") ? GameController.playerEnum.Red : GameController.playerEnum.Blue);
+                    if((PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) & side) == 0) {
                         PlayerPrefs.SetInt("PRACTICE_LevelCompletedStatus",
-                            PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) + ((int) winner));
+                            PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) + side);
                     }
                     if(PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) == 3) {
                         AchievementController.sharedInstance().UnlockAchievementWithLocalId("FANTASTIC");
@@ -222,12 +222,12 @@ public class PlaySceneGameEnd : MonoBehaviour {
             else if(winner == GameController.playerEnum.Red) {
                 Practice_loseAnim.GetComponent<Animator>().SetBool("isOperationSucceeded", false);
                 if(PlayerPrefs.GetString("PlaySide", "Red") == ("Red")) {
-                    loseAnim_PracticeRed.SetActive(false);
-                    loseAnim_PracticeBlue.SetActive(true);
-                }
-                else {
                     loseAnim_PracticeRed.SetActive(true);
                     loseAnim_PracticeBlue.SetActive(false);
+                }
+                else {
+                    loseAnim_PracticeRed.SetActive(false);
+                    loseAnim_PracticeBlue.SetActive(true);
                 }
                 Practice_loseAnim.SetActive(true);
             }

@@ -61,13 +61,15 @@ public class PlaySceneLifeBar : MonoBehaviour {
             // The label text is the only record of current life, so it must always hold a plain
             // integer or int.Parse throws.
             int redLifeAmount = int.Parse(redLifeLabel.text);
-            // Recovery is added only while below the starting value, and a single recovery can
-            // still push the total above it; for example, with a starting value of 10, a life of 9
-            // and an amount of 3, the result is 12 and the bar is set to 1.2.
+            // A running damage tween would pull the bar back to its lower target.
+            StopCoroutine("TweenProgressRed");
+            // Recovery is added only while below the starting value, and is capped at it; for
+            // example, with a starting value of 10, a life of 9 and an amount of 3, the result is 10.
             if (initLife > redLifeAmount){
-                redLifeLabel.text = (redLifeAmount + amount).ToString();
+                redLifeAmount = Mathf.Min(redLifeAmount + amount, initLife);
+                redLifeLabel.text = redLifeAmount.ToString();
                 // The bar value is the life fraction; for example, 7 of 10 gives 0.7.
-                redLifeBar.value = (float)(redLifeAmount + amount) / initLife;
+                redLifeBar.value = (float)redLifeAmount / initLife;
             }
             else{
                 redLifeLabel.text = initLife.ToString();
@@ -76,9 +78,11 @@ public class PlaySceneLifeBar : MonoBehaviour {
         }
         else if (player == GameController.playerEnum.Blue){
             int blueLifeAmount = int.Parse(blueLifeLabel.text);
+            StopCoroutine("TweenProgressBlue");
             if (initLife > blueLifeAmount){
-                blueLifeLabel.text = (blueLifeAmount + amount).ToString();
-                blueLifeBar.value = (float)(blueLifeAmount + amount) / initLife;
+                blueLifeAmount = Mathf.Min(blueLifeAmount + amount, initLife);
+                blueLifeLabel.text = blueLifeAmount.ToString();
+                blueLifeBar.value = (float)blueLifeAmount / initLife;
             }
             else{
                 blueLifeLabel.text = initLife.ToString();

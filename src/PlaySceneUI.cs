@@ -46,6 +46,7 @@ public class PlaySceneUI : MonoBehaviour
 	private int swapOX_runningNum = 0;
 	
 	private Vector3 resetReflect = Vector3.one;
+	private float resetReflectDuration;
 	
 	#region Life Cycle
 	void Awake()
@@ -471,7 +472,9 @@ public class PlaySceneUI : MonoBehaviour
 		float duration = 2.5f;
 		float count = GameController.sharedInstance().gameTime + duration;
 		
-		float startDuration = questionLabel.gameObject.GetComponent<TweenScale>().duration;
+		// The label's own flip duration, kept from Start: a recast stops the last effect before it
+		// could restore it.
+		float startDuration = resetReflectDuration;
 		float periodEndTime = GameController.sharedInstance().gameTime + startDuration / 2f;
 		bool isPeriodSoundPlayed = false;
 		// The flip speeds up to 0.75 s during the effect. The original duration is restored at the
@@ -555,7 +558,9 @@ public class PlaySceneUI : MonoBehaviour
 		falseBtn.transform.localPosition = trueBtn.transform.localPosition;
 		trueBtn.transform.localPosition = temp;
 		
-		swapOX_runningNum--;
+		// A recast stops the earlier effect before it counts itself off, so the one that ends
+		// leaves none running.
+		swapOX_runningNum = 0;
 		
 		Debug.Log("IS OS SWAPPED STOP");
 	}
@@ -578,6 +583,7 @@ public class PlaySceneUI : MonoBehaviour
 	void Start() {
 		disableInput();
 		disableInput_Skill();
+		resetReflectDuration = questionLabel.gameObject.GetComponent<TweenScale>().duration;
 		
 		
 		questionLabel.enabled		= false;

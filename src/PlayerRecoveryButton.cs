@@ -67,14 +67,14 @@ public class PlayerRecoveryButton : MonoBehaviour
 
   private void SignalOn()
   {
-      // Bounded so extra correct answers after the meter is full light nothing more.
+      // Bounded so extra correct answers after the meter is full light nothing more, and do not
+      // fire recovery again before CloseSignal resets it.
       if (numSignalOn <= (signals.Count-1)) {
         signals[numSignalOn].color = Color.white;
         numSignalOn++;
       }
+      else return;
 
-      // Also true on every correct answer after the meter fills, until CloseSignal resets it, so
-      // recovery can fire repeatedly.
       if (numSignalOn == signals.Count) {
         recoveryBtnEffect.SetActive(true);
         recoveryBtnEffect.GetComponent<TweenColor>().ResetToBeginning();

@@ -63,10 +63,9 @@ public class PopupDialogController : MonoBehaviour {
 
     private void OnDestroy() {
         AppController.OnSwitchScene -= onSwitchScene;
-
-        if (null != BattleController.sharedInstance()) {
-            BattleController.OnEndGameProcess -= endGameProcess;
-        }
+        // Removed whether or not the battle controller is still there: it may go first at a scene
+        // switch.
+        BattleController.OnEndGameProcess -= endGameProcess;
     }
 
     private void onSwitchScene(AppController.SceneType lastScene, AppController.SceneType nextScene) {

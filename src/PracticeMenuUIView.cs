@@ -300,9 +300,9 @@ public Transform dragLine;
 		
 		if(grid.arrangement == UIGrid.Arrangement.Horizontal)
 		{
-			// The panel springs by one cell per page from its starting position, e.g. page 3 with
-			// cellWidth 600 moves it 1200 units.
-			MovePagePos(side, new Vector3(grid.cellWidth*(pageNumber-1), 0, 0f));
+			// The panel springs by one cell per page from its starting position, against the way
+			// the pages are laid out, e.g. page 3 with cellWidth 600 moves it 1200 units left.
+			MovePagePos(side, new Vector3(-grid.cellWidth*(pageNumber-1), 0, 0f));
 		}
 		else
 		{

@@ -15,10 +15,10 @@ public class PracticePlayLifeCount : MonoBehaviour {
     #region MonoBehavior methods
     void Awake(){
 
-        // This deactivates the object but does not return, so the events are subscribed even when
-        // the counter is hidden.
+        // A hidden counter returns before subscribing, so it never reacts to game events.
         if (DataHelper.CurrentPlayMode != "Practice" && !isPracticeCounter){
             gameObject.SetActive(false);
+            return;
         }
 
         GameController.OnCorrectAnswerReceived += onCorrectAnswerReceived;
@@ -41,14 +41,13 @@ public class PracticePlayLifeCount : MonoBehaviour {
 
     #region event handlers
     /// <summary>
-    /// Only Red's recovery counts here, capped the same way as the battle bar, with no clamp once
-    /// the addition is made.
+    /// Only Red's recovery counts here, capped at the starting life the same way as the battle bar.
     /// </summary>
     private void onPlayerRecovered(GameController.playerEnum player, int amount){
         if (player == GameController.playerEnum.Red){
             int redLifeAmount = int.Parse(lifeLabel.text);
             if (initLife > redLifeAmount){
-                lifeLabel.text = (redLifeAmount + amount).ToString();
+                lifeLabel.text = Mathf.Min(redLifeAmount + amount, initLife).ToString();
             }
             else{
                 lifeLabel.text = initLife.ToString();

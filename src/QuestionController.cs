@@ -112,9 +112,9 @@ public class QuestionController : MonoBehaviour {
 				data = Resources.Load(questionSetName[i]) as TextAsset;;
 				if (PlayerPrefs.GetString (questionSetName[i]) == "ON") {
 				
-					// Each line is one question in the form "equation,answer"; a trailing newline
-					// adds an empty line, which breaks GenerateQuestion.
-					availableQuestions.AddRange (data.text.Split ("\n"[0]));
+					// Each line is one question in the form "equation,answer"; empty lines, such as
+					// after a trailing newline, are left out.
+					availableQuestions.AddRange (data.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
 				}
 			}
 			totalQuestionNo = availableQuestions.Count;
@@ -130,7 +130,7 @@ public class QuestionController : MonoBehaviour {
 			for (int i = 1; i <= 4; i++) {
 				if (level == i) {
 					TextAsset data = (TextAsset)Resources.Load ("MathWarLevel"+i);
-					availableQuestions.AddRange (data.text.Split ("\n"[0]));
+					availableQuestions.AddRange (data.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
 					break;
 				}
 			}
@@ -149,7 +149,7 @@ public class QuestionController : MonoBehaviour {
 			for (int i = 4; i < config.Split (',').Length; i++) {
 				TextAsset filename = (TextAsset)Resources.Load (("Level" + config.Split (',')[i]).ToString ());
 				Debug.Log ("Level MathWarLevel" + data.text.Split ("\n"[0])[level].Split (',')[i]);
-				availableQuestions.AddRange (filename.text.Split ("\n"[0]));
+				availableQuestions.AddRange (filename.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
 
 			}
 			totalQuestionNo = availableQuestions.Count;

@@ -106,7 +106,7 @@ public class RandomFly : MonoBehaviour {
 			}
 			else if (scale.x + t < 1 - posRange_vertical) {
 				if (Random.Range(0f,1f) < 0.5f) {
-					t = scale.x - (1 - posRange_vertical);
+					t = (1 - posRange_vertical) - scale.x;
 				} else {
 					t *= -1f;
 				}

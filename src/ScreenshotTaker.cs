@@ -3,11 +3,17 @@ using System.IO;
 
 public class ScreenshotTaker : MonoBehaviour {
 	public bool isGUIOn = false;
+	static ScreenshotTaker _instance;
 
 	// Use this for initialization
 	void Awake () {
-		// Kept across scene loads. Reloading its scene adds another copy, and each copy captures
-		// when S is pressed.
+		// Kept across scene loads. A copy from a reloaded scene destroys itself, so one capture is
+		// taken when S is pressed.
+		if (_instance != null) {
+			Destroy (this.gameObject);
+			return;
+		}
+		_instance = this;
 		DontDestroyOnLoad (this.gameObject);
 	}
 	

@@ -22,20 +22,20 @@ public class SkilDragDropContainer : UIDragDropContainer {
        sprite.color = Color.blue;
       else
        sprite.color = Color.red;
-      sprite.SetDimensions((int)(sprite.width * 1.1), (int)(sprite.height * 1.1));
+      sprite.SetDimensions(Mathf.RoundToInt(sprite.width * 1.1f), Mathf.RoundToInt(sprite.height * 1.1f));
     }
     this.attachment = btn;
   }
 
   /// <summary>
-  /// Shrinks unconditionally, so calling it on an empty slot shrinks it below its base size; int
-  /// truncation can also drift the size by a pixel per cycle.
+  /// Shrinks unconditionally, so calling it on an empty slot shrinks it below its base size. Both
+  /// sizes are rounded, so a grow and shrink cycle returns to the same size.
   /// </summary>
   public void removeAttachment()
   {
     this.attachment = null;
     UISprite sprite = GetComponent<UISprite>();
     sprite.color = Color.white;
-    sprite.SetDimensions((int)(sprite.width / 1.1), (int)(sprite.height / 1.1));
+    sprite.SetDimensions(Mathf.RoundToInt(sprite.width / 1.1f), Mathf.RoundToInt(sprite.height / 1.1f));
   }
 }

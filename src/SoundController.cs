@@ -190,7 +190,7 @@ public class SoundController : MonoBehaviour {
 
     /// <summary>
     /// Calling Stop on a just-created source has no effect. If the clip is missing the added
-    /// component is left on the object.
+    /// component is removed again.
     /// </summary>
     private void PlaySFXAtNewClip(string clip, bool rewind = false, float scheduleTime = 0) {
         AudioSource newSFXSource = gameObject.AddComponent<AudioSource>();
@@ -201,6 +201,7 @@ public class SoundController : MonoBehaviour {
 
         if (newSFXSource.clip == null) {
             Debug.LogWarning("audioClip: " + clip + " not found");
+            Destroy(newSFXSource);
             return;
         }
 
@@ -289,9 +290,11 @@ public class SoundController : MonoBehaviour {
             yield return 1;
         }
 
-        // After the fade, restores SFX to full ratio over 1 s, which restarts this coroutine, so
-        // the fade-back to 1.0 repeats for as long as it runs.
-        FadeInOutSFXVolume(true, 1.0f, 1.0f);
+        // After a fade below full ratio, restores SFX to full ratio over 1 s; that fade-back
+        // ends here.
+        if (currentSFXVolumeRatio < 1.0f) {
+            FadeInOutSFXVolume(true, 1.0f, 1.0f);
+        }
     }
 	public void FadeInOutAudio(bool isFadeIn, float fadeRatio, float fadeTime) {
 		currentVolumeRatio = fadeRatio;
@@ -303,9 +306,8 @@ public class SoundController : MonoBehaviour {
     IEnumerator FadeAudio(float fadeTime) {
 
         float sfxTarget = volume_Sfx * currentVolumeRatio;
-        // BGM target omits clipVolume_Bgm, so a fade back to ratio 1 leaves BGM at volume rather
-        // than volume*clipVolume_Bgm.
-        float bgmTarget = volume * currentVolumeRatio;
+        // BGM keeps its per-clip factor, so a fade back to ratio 1 leaves it at volume*clipVolume_Bgm.
+        float bgmTarget = volume * clipVolume_Bgm * currentVolumeRatio;
         float voTarget = volume_VoiceOver * currentVolumeRatio;
         float i = 0;
         while (i < 1) {

@@ -53,12 +53,14 @@ public class ThemeController : MonoBehaviour {
             currentTheme = _instance.currentTheme;
             Destroy(_instance.gameObject);
         }
+        else
+        {
+            // Only the first instance starts at General; a later one keeps the copied theme.
+            currentTheme = ThemeStyle.General;
+        }
 		_instance = this;
 		
         DontDestroyOnLoad(this.gameObject);
-        // The theme copied from the previous instance is overwritten here, so every new instance
-        // starts at General.
-        currentTheme = ThemeStyle.General;
 	}
 	
 	[ContextMenu("Change Theme")]

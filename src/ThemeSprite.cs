@@ -79,6 +79,7 @@ public class ThemeSprite : MonoBehaviour
         else if (GetComponent<SpriteRenderer>() != null)
         {
             spriteType = SpriteType.spriteRenderer;
+            sp = GetComponent<SpriteRenderer>().sprite;
             initSize = transform.localScale;
         }
         else
@@ -104,8 +105,7 @@ public class ThemeSprite : MonoBehaviour
         if (!isEnable)
             return;
 
-        // When no General entry is configured, the sprite found at Awake becomes the General one;
-        // for a SpriteRenderer, the sprite is null.
+        // When no General entry is configured, the sprite found at Awake becomes the General one.
         if (!spriteDict.Keys.ToList().Any(key => key == ThemeController.ThemeStyle.General.ToString()))
         {
             // A zero size means "restore the original size" when the theme is applied.

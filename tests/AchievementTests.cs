@@ -84,6 +84,8 @@ public class AchievementTests
 		{
 			Console.SetOut(saved);
 		}
+		game.Do("wait 0.7");
+		Assert.Equal(0f, Sprite("LoadingCover").alpha);   // the loading cover went with the loaded data
 		game.Do("click AchievementCloseButton", "wait 1");
 
 		PlayBlueWin(game);

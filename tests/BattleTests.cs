@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,6 +11,17 @@ public class BattleTests
 	{
 		Session game = new Session();
 		game.Do("wait 3", "click StartButton", "click TwoPlayerButton", "click Level1Button", "click " + play, wait);
+		return game;
+	}
+
+	// Home -> battle menu -> level 1 -> trial play with the trial skill pair after setNo, past the descriptions.
+	static Session StartTrialBattle(int setNo)
+	{
+		Session game = new Session();
+		game.Do("wait 3");
+		PlayerPrefs.SetInt("TRIALPLAY_TrialSkillSetNo", setNo);
+		game.Do("click StartButton", "click TwoPlayerButton", "click Level1Button", "click TrialPlayButton", "wait 4",
+			"click CoverObject", "wait 2", "click CoverObject", "wait 5");   // the second tap: the known start-effect replay
 		return game;
 	}
 
@@ -91,11 +103,7 @@ public class BattleTests
 	[Fact]
 	public void AFullRecoveryMeterGivesBackTheUsedAddLifeSoLivesComeBackAgain()
 	{
-		Session game = new Session();
-		game.Do("wait 3");
-		PlayerPrefs.SetInt("TRIALPLAY_TrialSkillSetNo", 1);
-		game.Do("click StartButton", "click TwoPlayerButton", "click Level1Button", "click TrialPlayButton", "wait 4",
-			"click CoverObject", "wait 2", "click CoverObject", "wait 5");   // the second tap: the known start-effect replay
+		Session game = StartTrialBattle(1);
 		InGamePlayerProfile blue = BattleController.sharedInstance().blueProfile;
 
 		for (int i = 0; i < 3; i++)
@@ -116,6 +124,76 @@ public class BattleTests
 		Assert.True(blue.currentlife > before);
 		Assert.Equal(2, blue.totalRecoveryUsed);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// A life given back while the bar still falls from the last hit ends at the starting life, on the label and the bar.
+	[Fact]
+	public void ALifeRecoveredWhileTheBarStillFallsStopsAtTheStartingLife()
+	{
+		Session game = StartBattle();
+		game.Do(Session.IsTrue(game.Label("RedQuestion")) ? "click RedO" : "click RedX", "wait 0.5");
+		Assert.Equal("9", game.Label("BlueLife"));
+		BattleController.OnPlayerRecovered(GameController.playerEnum.Blue, 3);   // AddLife's largest amount
+		game.Do("wait 2");
+		Assert.Equal("10", game.Label("BlueLife"));
+		Assert.Equal(1f, Session.Find("BlueLifeBar").GetComponent<UIProgressBar>().value);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// Trial pair 0 is SwapOX and ReflectQuestion; a full recovery meter gives SwapOX back for another cast.
+	[Fact]
+	public void SwapOXCastAgainWhileItRunsSwapsBackAtItsEndAndLaterCastsSwapAgain()
+	{
+		Session game = StartTrialBattle(-1);
+		Transform blueO = Session.Find("BlueO").transform;
+		Vector3 home = blueO.localPosition;
+		for (int cast = 0; cast < 3; cast++)
+		{
+			game.Do("click RedSwapOX");
+			Assert.NotEqual(home, blueO.localPosition);
+			for (int i = 0; i < 3; i++)
+				Answer(game, "Red", true);   // SwapOX comes back before the cast's 10 s are over
+			if (cast == 1)
+			{
+				game.Do("wait 11");
+				Assert.Equal(home, blueO.localPosition);
+			}
+		}
+		game.Do("wait 11");
+		Assert.Equal(home, blueO.localPosition);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// Three right answers in a row play a taunt, which ducks the effects for a while; losing focus later still silences every sound.
+	[Fact]
+	public void AfterATauntLosingFocusStillFadesEverySoundOut()
+	{
+		Session game = StartBattle();
+		for (int i = 0; i < 3; i++)
+			Answer(game, "Red", true);
+		game.Do("wait 3", "focus off", "wait 2");
+		Assert.All(SoundController.sharedInstance().GetComponents<AudioSource>(), source => Assert.Equal(0f, source.volume, 2));
+	}
+
+	// A question file that ends with a newline gives no empty question.
+	[Fact]
+	public void AQuestionFileEndingWithANewlineStillAsksOnlyItsQuestions()
+	{
+		string file = Path.Combine(System.AppContext.BaseDirectory, "Resources", "MathWarLevel1.txt");
+		string saved = File.ReadAllText(file);
+		File.WriteAllText(file, saved.Split('\n')[0] + "\n");
+		try
+		{
+			Session game = StartBattle();
+			Answer(game, "Red", true);
+			Answer(game, "Red", true);
+			Assert.Equal("8", game.Label("BlueLife"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+		finally
+		{
+			File.WriteAllText(file, saved);
+		}
 	}
 
 	[Fact]

@@ -72,6 +72,22 @@ public class HomeMenuTests
 	}
 
 	[Fact]
+	public void LosingFocusFadesTheSoundsOutAndRegainingItBringsBackTheSetVolumes()
+	{
+		Session game = new Session();
+		game.Do("wait 3");
+		SoundController.sharedInstance().clipVolume_Bgm = 0.5f;   // the music clip's own level
+		game.Do("click SettingButton", "slide MusicSlider 0.8", "focus off", "wait 2");
+		Assert.All(Volumes(), volume => Assert.Equal(0f, volume, 2));
+		game.Do("focus on", "wait 2");
+		float[] volumes = Volumes();
+		Assert.Equal(0.4f, volumes[0], 2);
+		Assert.Equal(1f, volumes[1], 2);
+		Assert.Equal(1f, volumes[2], 2);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void TheSoundToggleTurnsMusicAndEffectsOffAndOnAndIsKeptAcrossARestart()
 	{
 		Session game = new Session();

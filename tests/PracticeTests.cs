@@ -143,6 +143,17 @@ public class PracticeTests
 		Assert.DoesNotContain("NextStageButton", end);
 		Assert.Equal(2, PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0));
 		Assert.Equal(6, DataHelper.BlueCompletedLevel);
+
+		// The last stage again on Blue, then on Red: both sides have completed every stage.
+		DataHelper.RedCompletedLevel = 5;
+		game.Do("click HomeButton", "wait 3", "click StartButton", "click PracticeButton", "click BluePagePoints/2. PagePoint(Clone)",
+			"click 6. BlueStage(Clone)", "wait 6");
+		Win(game);
+		Assert.Equal(2, PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0));
+		game.Do("click HomeButton", "wait 3", "click StartButton", "click PracticeButton", "click RedPagePoints/2. PagePoint(Clone)",
+			"click 6. RedStage(Clone)", "wait 6");
+		Assert.Contains("label BlueResultTitle: All missions completed!", Win(game));
+		Assert.Equal(3, PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -155,7 +166,7 @@ public class PracticeTests
 		Assert.Equal(-1920f, menu.practiceMenu.transform.localPosition.y);
 
 		game.Do("click BluePagePoints/2. PagePoint(Clone)", "click RedPagePoints/2. PagePoint(Clone)", "wait 1");
-		Assert.NotEqual(menu.startScrollPosition_blue, menu.bluePanel.transform.localPosition);
+		Assert.Equal(menu.startScrollPosition_blue - new Vector3(600f, 0f, 0f), menu.bluePanel.transform.localPosition);   // one page width on
 		Assert.Equal(menu.startScrollPosition_red, menu.redPanel.transform.localPosition);   // Red has one page open
 		Assert.Equal(PracticeMenuUIView.bluePagePointStyle["Current"], menu.bluePagePointRoot.transform.GetChild(1).GetComponent<UISprite>().color);
 		Assert.Equal(PracticeMenuUIView.redPagePointStyle["Disable"], menu.redPagePointRoot.transform.GetChild(1).GetComponent<UISprite>().color);
