@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 5: the two-player battle, played through the host from the home screen.
+// The two-player battle, played through the host from the home screen.
 public class BattleTests
 {
 	// Home -> battle menu -> level 1 -> free (or trial) play; by default waits through the countdown.

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 7 (premium: parental gate, purchase and restore, trial play, skills) and job 4 (customize page).
+/// Premium (parental gate, purchase and restore, trial play, skills) and the customize page.
 /// Premium is reached only through the billing stand-in switched to paid by the test itself.
 /// </summary>
 public class PremiumTests
