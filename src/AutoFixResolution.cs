@@ -137,8 +137,8 @@ public class AutoFixResolution : MonoBehaviour {
 					// 1 gives a clip width of 1200.
 					Panel.clipRange = new Vector4(PanelSize.x,
 					                              PanelSize.y,
-					                              PanelSize.z*((float)TargetStretch.transform.localScale.x/FixStretch.localScale.x),
-					                              PanelSize.w*((float)TargetStretch.transform.localScale.y/FixStretch.localScale.y));
+					                              PanelSize.z*(TargetStretch.transform.localScale.x/FixStretch.localScale.x),
+					                              PanelSize.w*(TargetStretch.transform.localScale.y/FixStretch.localScale.y));
 				
 				
 			}
@@ -154,19 +154,19 @@ public class AutoFixResolution : MonoBehaviour {
 			}
 			if(Mode == FixMode.HeightOnly)
 			{
-				Label.SetDimensions((int)SubSize.x, (int)(SubSize.y*(float)Panel.clipRange.w/PanelSize.w));
-				Label.fontSize = (int)(fontSize*(float)Panel.clipRange.w/PanelSize.w);
+				Label.SetDimensions((int)SubSize.x, (int)(SubSize.y*Panel.clipRange.w/PanelSize.w));
+				Label.fontSize = (int)(fontSize*Panel.clipRange.w/PanelSize.w);
 			}
 			else if(Mode == FixMode.WidthOnly)
 			{
-				Label.SetDimensions((int)(SubSize.x*(float)Panel.clipRange.z/PanelSize.z), (int)SubSize.y);
-				Label.fontSize = (int)(fontSize*(float)Panel.clipRange.z/PanelSize.z);
+				Label.SetDimensions((int)(SubSize.x*Panel.clipRange.z/PanelSize.z), (int)SubSize.y);
+				Label.fontSize = (int)(fontSize*Panel.clipRange.z/PanelSize.z);
 			}
 			else
 			{
 				// E.g. SubSize.x 200 with clip width 1200 over an original 800 gives a width of
 				// 300.
-				Label.SetDimensions((int)(SubSize.x*(float)Panel.clipRange.z/PanelSize.z), (int)(SubSize.y*(float)Panel.clipRange.w/PanelSize.w));
+				Label.SetDimensions((int)(SubSize.x*Panel.clipRange.z/PanelSize.z), (int)(SubSize.y*Panel.clipRange.w/PanelSize.w));
 				
 				//用WidthRatio和HeightRatio去判斷用哪個比較好(目前是較大的那個)				
 				
@@ -177,9 +177,9 @@ public class AutoFixResolution : MonoBehaviour {
 				// The font follows the axis that changed more in absolute size. Width 800→1200
 				// (+400) beats height 600→700 (+100), so the 1.5 ratio applies.
 				if(widthRatio>heightRatio)
-					Label.fontSize = (int)(fontSize*(float)Panel.clipRange.z/PanelSize.z);
+					Label.fontSize = (int)(fontSize*Panel.clipRange.z/PanelSize.z);
 				else
-					Label.fontSize = (int)(fontSize*(float)Panel.clipRange.w/PanelSize.w);
+					Label.fontSize = (int)(fontSize*Panel.clipRange.w/PanelSize.w);
 			}
 		}
 		
@@ -193,20 +193,20 @@ public class AutoFixResolution : MonoBehaviour {
 			}
 			if(Mode == FixMode.HeightOnly)
 			{
-				TwoDimensionalSprite.SetDimensions((int)spriteSize.x, (int)(spriteSize.y*(float)Panel.clipRange.w/PanelSize.w));
+				TwoDimensionalSprite.SetDimensions((int)spriteSize.x, (int)(spriteSize.y*Panel.clipRange.w/PanelSize.w));
 			}
 			else if(Mode == FixMode.WidthOnly)
 			{
-				TwoDimensionalSprite.SetDimensions((int)(spriteSize.x*(float)Panel.clipRange.z/PanelSize.z), (int)spriteSize.y);
+				TwoDimensionalSprite.SetDimensions((int)(spriteSize.x*Panel.clipRange.z/PanelSize.z), (int)spriteSize.y);
 			}
 			else if(Mode == FixMode.BothWidthAndHeight)
 			{
 				// Both sides use the width ratio, so the sprite keeps its aspect.
-				TwoDimensionalSprite.SetDimensions((int)(spriteSize.x*(float)Panel.clipRange.z/PanelSize.z), (int)(spriteSize.y*(float)Panel.clipRange.z/PanelSize.z));
+				TwoDimensionalSprite.SetDimensions((int)(spriteSize.x*Panel.clipRange.z/PanelSize.z), (int)(spriteSize.y*Panel.clipRange.z/PanelSize.z));
 			}
 			else if(Mode == FixMode.BothWidthAndHeight_byW)
 			{
-				TwoDimensionalSprite.SetDimensions((int)(spriteSize.x*(float)Panel.clipRange.w/PanelSize.w), (int)(spriteSize.y*(float)Panel.clipRange.w/PanelSize.w));
+				TwoDimensionalSprite.SetDimensions((int)(spriteSize.x*Panel.clipRange.w/PanelSize.w), (int)(spriteSize.y*Panel.clipRange.w/PanelSize.w));
 			}
 			else 
 			{
@@ -223,42 +223,42 @@ public class AutoFixResolution : MonoBehaviour {
 			// A zero spriteSize component leaves that cell dimension unchanged.
 			if(spriteSize.x!=0)
 			{
-				Grid.cellWidth = spriteSize.x*(float)Panel.clipRange.z/PanelSize.z;
+				Grid.cellWidth = spriteSize.x*Panel.clipRange.z/PanelSize.z;
 			}
 			if(spriteSize.y!=0)
 			{
-				Grid.cellHeight = spriteSize.y*(float)Panel.clipRange.w/PanelSize.w; 
+				Grid.cellHeight = spriteSize.y*Panel.clipRange.w/PanelSize.w; 
 			}
 			// A non-zero z overrides the lines above: both cell sizes follow the width ratio.
 			if(spriteSize.z!=0)
 			{
-				Grid.cellWidth = spriteSize.x*(float)Panel.clipRange.z/PanelSize.z;
-				Grid.cellHeight = spriteSize.y*(float)Panel.clipRange.z/PanelSize.z; 
+				Grid.cellWidth = spriteSize.x*Panel.clipRange.z/PanelSize.z;
+				Grid.cellHeight = spriteSize.y*Panel.clipRange.z/PanelSize.z; 
 			}
 			
 			Vector3 temp = SubSize;     //做temp是為了防止在Update中被連續修改
 			if(SubSize.x!=0)
 			{
-				temp.x = SubSize.x*(float)Panel.clipRange.z/PanelSize.z;
+				temp.x = SubSize.x*Panel.clipRange.z/PanelSize.z;
 			}
 			if(Mode == FixMode.HeightOnly) 
 			{ temp.x = SubSize.x;
 				}
 			if(SubSize.y!=0){
-				temp.y = SubSize.y*(float)Panel.clipRange.w/PanelSize.w; 
+				temp.y = SubSize.y*Panel.clipRange.w/PanelSize.w; 
 			}
 			if(Mode == FixMode.WidthOnly) 
 			{ temp.y = SubSize.y;
 				}
 			if(Mode == FixMode.BothWidthAndHeight&&SubSize.x!=0 &&SubSize.y!=0)
 			{
-				temp.x = SubSize.x*(float)Panel.clipRange.z/PanelSize.z;
-				temp.y = SubSize.y*(float)Panel.clipRange.z/PanelSize.z;
+				temp.x = SubSize.x*Panel.clipRange.z/PanelSize.z;
+				temp.y = SubSize.y*Panel.clipRange.z/PanelSize.z;
 			}
 			// Scale is set only when the parts the mode needs are non-zero. Otherwise the grid
 			// keeps its scale.
 			if(((Mode == FixMode.HeightOnly)&( SubSize.y!=0))||((Mode == FixMode.WidthOnly)& (SubSize.x!=0))||((Mode == FixMode.BothWidthAndHeight)&&SubSize.x!=0 &&SubSize.y!=0)){
-				((UIGrid)Grid).gameObject.transform.localScale = temp;	
+				Grid.gameObject.transform.localScale = temp;	
 			}
 			
 			// Lays the children out again with the new cell sizes.
@@ -292,39 +292,39 @@ public class AutoFixResolution : MonoBehaviour {
 			// Padding follows the same zero and z rules as the grid cells above.
 			if(spriteSize.x!=0)
 			{
-				Table.padding.x = spriteSize.x*(float)Panel.clipRange.z/PanelSize.z;
+				Table.padding.x = spriteSize.x*Panel.clipRange.z/PanelSize.z;
 			}
 			if(spriteSize.y!=0)
 			{
-				Table.padding.y = spriteSize.y*(float)Panel.clipRange.w/PanelSize.w; 
+				Table.padding.y = spriteSize.y*Panel.clipRange.w/PanelSize.w; 
 			}
 			if(spriteSize.z!=0)
 			{
-				Table.padding.x = spriteSize.x*(float)Panel.clipRange.z/PanelSize.z;
-				Table.padding.y = spriteSize.y*(float)Panel.clipRange.z/PanelSize.z;
+				Table.padding.x = spriteSize.x*Panel.clipRange.z/PanelSize.z;
+				Table.padding.y = spriteSize.y*Panel.clipRange.z/PanelSize.z;
 			}
 			
 			Vector3 temp = SubSize;     //做temp是為了防止在Update中被連續修改
 			if(SubSize.x!=0)
 			{
-				temp.x = SubSize.x*(float)Panel.clipRange.z/PanelSize.z;
+				temp.x = SubSize.x*Panel.clipRange.z/PanelSize.z;
 			}
 			if(Mode == FixMode.HeightOnly) 
 			{ temp.x = SubSize.x;
 				}
 			if(SubSize.y!=0){
-				temp.y = SubSize.y*(float)Panel.clipRange.w/PanelSize.w; 
+				temp.y = SubSize.y*Panel.clipRange.w/PanelSize.w; 
 			}
 			if(Mode == FixMode.WidthOnly) 
 			{ temp.y = SubSize.y;
 				}
 			if(Mode == FixMode.BothWidthAndHeight&&SubSize.x!=0 &&SubSize.y!=0)
 			{
-				temp.x = SubSize.x*(float)Panel.clipRange.z/PanelSize.z;
-				temp.y = SubSize.y*(float)Panel.clipRange.z/PanelSize.z;
+				temp.x = SubSize.x*Panel.clipRange.z/PanelSize.z;
+				temp.y = SubSize.y*Panel.clipRange.z/PanelSize.z;
 			}
 			if(((Mode == FixMode.HeightOnly)&( SubSize.y!=0))||((Mode == FixMode.WidthOnly)& (SubSize.x!=0))||((Mode == FixMode.BothWidthAndHeight)&&SubSize.x!=0 &&SubSize.y!=0)){
-				((UITable)Table).gameObject.transform.localScale = temp;	
+				Table.gameObject.transform.localScale = temp;	
 			}
 			
 		
@@ -341,15 +341,15 @@ public class AutoFixResolution : MonoBehaviour {
 			// BothWidthAndHeight_byW and any other mode fall through to the unscaled size here.
 			if(Mode == FixMode.HeightOnly)
 			{
-				Sprite.SetDimensions((int)spriteSize.x, (int)(spriteSize.y*(float)Panel.clipRange.w/PanelSize.w));
+				Sprite.SetDimensions((int)spriteSize.x, (int)(spriteSize.y*Panel.clipRange.w/PanelSize.w));
 			}
 			else if(Mode == FixMode.WidthOnly)
 			{
-				Sprite.SetDimensions((int)(spriteSize.x*(float)Panel.clipRange.z/PanelSize.z), (int)spriteSize.y);
+				Sprite.SetDimensions((int)(spriteSize.x*Panel.clipRange.z/PanelSize.z), (int)spriteSize.y);
 			}
 			else if(Mode == FixMode.BothWidthAndHeight)
 			{
-				Sprite.SetDimensions((int)(spriteSize.x*(float)Panel.clipRange.z/PanelSize.z), (int)(spriteSize.y*(float)Panel.clipRange.z/PanelSize.z));
+				Sprite.SetDimensions((int)(spriteSize.x*Panel.clipRange.z/PanelSize.z), (int)(spriteSize.y*Panel.clipRange.z/PanelSize.z));
 			}
 			else 
 			{
