@@ -233,8 +233,8 @@ public class AchievementController : MonoBehaviour
 		
 		Debug.Log("---- PostAchievements CAlled ----");
 
-		int maxReachedAchievementId_red =0;
-		int maxReachedAchievementId_blue =0;
+		int maxReachedStep_red =0;
+		int maxReachedStep_blue =0;
 		foreach(GPGAchievementMetadata data in _achievementMetadata){
 			// Matching uses only the Android console ids; the iPhone and Amazon ids are not read
 			// here. A null Android id in any pair throws here.
@@ -246,8 +246,8 @@ public class AchievementController : MonoBehaviour
 					if (data.achievementId == pair.consoleId_red_ANDROID && DataHelper.totalCorrect_red >= int.Parse ( pair.totalStep))
 					{
 						UnlockAchievement(data.achievementId);
-						if( maxReachedAchievementId_red < int.Parse ( pair.totalStep)){
-							maxReachedAchievementId_red = int.Parse ( pair.totalStep);
+						if( maxReachedStep_red < int.Parse ( pair.totalStep)){
+							maxReachedStep_red = int.Parse ( pair.totalStep);
 						}
 						// Stops at the first pair matching this achievement, so each metadata
 						// entry unlocks at most once per call.
@@ -261,8 +261,8 @@ public class AchievementController : MonoBehaviour
 					if (data.achievementId == pair.consoleId_blue_ANDROID && DataHelper.totalCorrect_blue >= int.Parse ( pair.totalStep))
 					{					
 						UnlockAchievement(data.achievementId);
-						if( maxReachedAchievementId_blue < int.Parse ( pair.totalStep)){
-							maxReachedAchievementId_blue = int.Parse ( pair.totalStep);
+						if( maxReachedStep_blue < int.Parse ( pair.totalStep)){
+							maxReachedStep_blue = int.Parse ( pair.totalStep);
 						}
 						break;
 					}
@@ -275,10 +275,10 @@ public class AchievementController : MonoBehaviour
 		if(player == GameController.playerEnum.Red){
 			// Keeps only the progress past the highest unlocked tier; metadataLoaded later adds
 			// the highest tier back to rebuild the total.
-			DataHelper.LocalCorrectData_red = DataHelper.totalCorrect_red - maxReachedAchievementId_red;
+			DataHelper.LocalCorrectData_red = DataHelper.totalCorrect_red - maxReachedStep_red;
 		}
 		if(player == GameController.playerEnum.Blue){
-			DataHelper.LocalCorrectData_blue = DataHelper.totalCorrect_blue - maxReachedAchievementId_blue;
+			DataHelper.LocalCorrectData_blue = DataHelper.totalCorrect_blue - maxReachedStep_blue;
 		}
 		Debug.Log ("-- LOCAL CORRECT DATA --"+ DataHelper.LocalCorrectData_red + " " + DataHelper.LocalCorrectData_blue);
 		
@@ -424,19 +424,19 @@ public class AchievementController : MonoBehaviour
 				});
 
 			achieveItemDict = new Dictionary<string, GameObject>();
-			int LastestUnlockedRedID = 0;
-			int LastestUnlockedBlueID =0;
+			int highestUnlockedRedStep = 0;
+			int highestUnlockedBlueStep =0;
 			GameObject achieveItemObj = null;
 			for (int i = 0; i < localAchievementDict.Count;i ++)
 			{
 				AchievementPair achievement = localAchievementDict[i];
-				foreach (GPGAchievementMetadata achiment in achievementMetadata)
+				foreach (GPGAchievementMetadata metadata in achievementMetadata)
 				{
-					Debug.Log("-- loop: "+ achiment.achievementId + " "+ achiment.name);
+					Debug.Log("-- loop: "+ metadata.achievementId + " "+ metadata.name);
 					achieveItemObj = null;
-					if ((achiment.achievementId == achievement.consoleId_red_ANDROID ) || (achiment.achievementId == achievement.consoleId_blue_ANDROID ))
+					if ((metadata.achievementId == achievement.consoleId_red_ANDROID ) || (metadata.achievementId == achievement.consoleId_blue_ANDROID ))
 					{
-						Debug.Log("GPGSAchievement " + achiment.achievementId + " " + achiment.name + " " + achiment.state);
+						Debug.Log("GPGSAchievement " + metadata.achievementId + " " + metadata.name + " " + metadata.state);
 
 						if(achieveItemDict.Count == 0)
 						{
@@ -482,20 +482,20 @@ public class AchievementController : MonoBehaviour
 						
 						// Only state 0 counts as unlocked here; the highest unlocked tier per
 						// colour is kept.
-						if (achiment.state == 0)
+						if (metadata.state == 0)
 						{
 						
-							int achivementNumber = int.Parse(achievement.totalStep);
+							int stepCount = int.Parse(achievement.totalStep);
 							//red
-							if(achiment.achievementId == achievement.consoleId_red_ANDROID && achivementNumber> LastestUnlockedRedID){
-								LastestUnlockedRedID = achivementNumber;
+							if(metadata.achievementId == achievement.consoleId_red_ANDROID && stepCount> highestUnlockedRedStep){
+								highestUnlockedRedStep = stepCount;
 								if( achievementUI != null)
 								{
 									achieveItemObj.GetComponent<AchievementItem>().setCompleted("red");
 								}
 							}//blue 
-							else if(achiment.achievementId == achievement.consoleId_blue_ANDROID && achivementNumber> LastestUnlockedBlueID){
-								LastestUnlockedBlueID = achivementNumber;
+							else if(metadata.achievementId == achievement.consoleId_blue_ANDROID && stepCount> highestUnlockedBlueStep){
+								highestUnlockedBlueStep = stepCount;
 								if( achievementUI != null)
 								{
 									achieveItemObj.GetComponent<AchievementItem>().setCompleted("blue");
@@ -513,8 +513,8 @@ public class AchievementController : MonoBehaviour
 			Debug.Log ("-- LOCAL CORRECT DATA --"+ DataHelper.LocalCorrectData_red + " " + DataHelper.LocalCorrectData_blue);
 			// Rebuilds the totals as the highest unlocked tier plus local progress beyond it.
 			// Example: highest tier 20 and local 7 gives 27.
-			DataHelper.totalCorrect_red = DataHelper.LocalCorrectData_red + LastestUnlockedRedID;
-			DataHelper.totalCorrect_blue = DataHelper.LocalCorrectData_blue + LastestUnlockedBlueID;
+			DataHelper.totalCorrect_red = DataHelper.LocalCorrectData_red + highestUnlockedRedStep;
+			DataHelper.totalCorrect_blue = DataHelper.LocalCorrectData_blue + highestUnlockedBlueStep;
 
 			Debug.Log ("-- TOTAL CORRECT DATA --"+ DataHelper.totalCorrect_red + " " + DataHelper.totalCorrect_blue);
 
