@@ -194,19 +194,17 @@ public class AchievementUIView : MonoBehaviour
     public void InitAchievementPanel()
     {
 
-        GameObject gameObject = null;
-
-        gameObject = localReachPoints;
+        GameObject rows = localReachPoints;
 
         // Resets every milestone row to not completed so marks from an earlier load don't persist;
         // LoadLocalDataToUI sets them again.
-        foreach (AchievementItem list in gameObject.GetComponentsInChildren<AchievementItem>())
+        foreach (AchievementItem item in rows.GetComponentsInChildren<AchievementItem>())
         {
-            list.InitItem(list.pointLabel.text, false);
+            item.InitItem(item.pointLabel.text, false);
         }
-        gameObject.GetComponent<AutoFixResolution>().makeTransform();
-        gameObject.GetComponent<UIGrid>().Reposition();
-        gameObject.transform.parent.gameObject.GetComponent<UIScrollView>().ResetPosition();
+        rows.GetComponent<AutoFixResolution>().makeTransform();
+        rows.GetComponent<UIGrid>().Reposition();
+        rows.transform.parent.gameObject.GetComponent<UIScrollView>().ResetPosition();
 
     }
     [ContextMenu("Load Local Data")]
