@@ -239,15 +239,15 @@ public class AchievementUIView : MonoBehaviour
         }
         childComponenets = childComponenets.OrderByDescending(o => o.AchievePoint).ToList();
 
-        bool isStopRed = true;
-        bool isStopBlue = true;
+        bool isRedClimbing = true;
+        bool isBlueClimbing = true;
         // Runs from Count down to 0, so index i-1 walks from the lowest milestone up to the
         // highest; i == Count is the bottom segment and i == 0 is the open segment above the top
         // milestone.
         for (int i = childComponenets.Count; i >= 0; i--)
         {
             // If red and blue achievement passed their previous point, then stop data generation (assume highest)
-            if ((!isStopRed && !isStopBlue))
+            if ((!isRedClimbing && !isBlueClimbing))
             {
                 break;
             }
@@ -275,7 +275,7 @@ public class AchievementUIView : MonoBehaviour
                 }
                 else if (!(corrects_red < point_achieve && corrects_red > point_achieve_before))
                 {
-                    isStopRed = false;
+                    isRedClimbing = false;
                 }
 
                 if (corrects_blue != 0 && corrects_blue >= point_achieve)
@@ -284,7 +284,7 @@ public class AchievementUIView : MonoBehaviour
                 }
                 else if (!(corrects_blue < point_achieve && corrects_blue > point_achieve_before))
                 {
-                    isStopBlue = false;
+                    isBlueClimbing = false;
                 }
             }
             else
@@ -292,12 +292,12 @@ public class AchievementUIView : MonoBehaviour
                 //red
                 if (!(corrects_red < point_achieve_red && corrects_red > point_achieve_before))
                 {
-                    isStopRed = false;
+                    isRedClimbing = false;
                 }
 
                 if (!(corrects_blue < point_achieve_blue && corrects_blue > point_achieve_before))
                 {
-                    isStopBlue = false;
+                    isBlueClimbing = false;
                 }
             }
 
@@ -366,11 +366,11 @@ public class AchievementUIView : MonoBehaviour
 
             // Only teams still climbing lose fill, so a team whose total lies below this segment
             // keeps the fill from the segments below.
-            if (isStopRed)
+            if (isRedClimbing)
             {
                 _lastFillAmount_Red -= decreaseFillAmount_Red;
             }
-            if (isStopBlue)
+            if (isBlueClimbing)
             {
                 _lastFillAmount_Blue -= decreaseFillAmount_Blue;
             }
@@ -381,7 +381,7 @@ public class AchievementUIView : MonoBehaviour
             // otherwise it tracks the remaining fill.
             if (i == childComponenets.Count)
             {
-                if (isStopRed || corrects_red == 0)
+                if (isRedClimbing || corrects_red == 0)
                 {
 
                     redCountTransform.localPosition = new Vector3(
@@ -390,7 +390,7 @@ public class AchievementUIView : MonoBehaviour
                         redCountTransform.localPosition.z
                         );
                 }
-                if (isStopBlue || corrects_blue == 0)
+                if (isBlueClimbing || corrects_blue == 0)
                 {
                     blueCountTransform.localPosition = new Vector3(
                         blueCountTransform.localPosition.x,
@@ -402,7 +402,7 @@ public class AchievementUIView : MonoBehaviour
             }
             else if (i == 0)
             {
-                if (isStopRed)
+                if (isRedClimbing)
                 {
                     redCountTransform.position = new Vector3(
                         redCountTransform.position.x,
@@ -410,7 +410,7 @@ public class AchievementUIView : MonoBehaviour
                         redCountTransform.position.z
                         );
                 }
-                if (isStopBlue)
+                if (isBlueClimbing)
                 {
                     blueCountTransform.position = new Vector3(
                         blueCountTransform.position.x,
@@ -421,7 +421,7 @@ public class AchievementUIView : MonoBehaviour
             }
             else
             {
-                if (isStopRed)
+                if (isRedClimbing)
                 {
                     redCountTransform.localPosition = new Vector3(
                         redCountTransform.localPosition.x,
@@ -429,7 +429,7 @@ public class AchievementUIView : MonoBehaviour
                         redCountTransform.localPosition.z
                         );
                 }
-                if (isStopBlue)
+                if (isBlueClimbing)
                 {
                     blueCountTransform.localPosition = new Vector3(
                         blueCountTransform.localPosition.x,
