@@ -312,22 +312,22 @@ public class BattleController : MonoBehaviour
             yield return new WaitForFixedUpdate();
         }
 
-        AttackOrder order2 = new AttackOrder(GameController.sharedInstance().gameTime);
+        AttackOrder turnOffOrder = new AttackOrder(GameController.sharedInstance().gameTime);
         if (player == GameController.playerEnum.Blue)
         {
             profile = blueProfile;
-            order2.activeSubjectId = "shield_blue_1";
+            turnOffOrder.activeSubjectId = "shield_blue_1";
         }
         else if (player == GameController.playerEnum.Red)
         {
             profile = redProfile;
-            order2.activeSubjectId = "shield_red_1";
+            turnOffOrder.activeSubjectId = "shield_red_1";
         }
         // Invincibility ends before the turnoff order is run.
         profile.isInvincible = false;
-        order2.action = "turnoff";
-        currentBattlefieldData.addOrder(order2);
-        handleAttackOrder(order2);
+        turnOffOrder.action = "turnoff";
+        currentBattlefieldData.addOrder(turnOffOrder);
+        handleAttackOrder(turnOffOrder);
 
 
     }
