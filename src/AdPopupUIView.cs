@@ -23,20 +23,20 @@ public class AdPopupUIView : UIView {
 	}
 
 	public void randomAd() {
-		bool tempCheck = false; //  Used to guarantee no duplicate play
+		bool isDuplicate = false; //  Used to guarantee no duplicate play
 		int ranLoopCt = 0;      // Used to prevent infinite loop;
-		int tempRan = 0;
+		int randomIndex = 0;
 
 		// Get a random Add Sprite to show, guarantee no duplicate 
 
 		do
 		{
 			// Unity's int Random.Range excludes the upper bound, so any ad in the list can be picked.
-			tempRan = Random.Range(0, ads.Count);
-			Debug.Log("-- RANDOM RANGE DEBUG: CURRENT RANDOM " +  tempRan);
+			randomIndex = Random.Range(0, ads.Count);
+			Debug.Log("-- RANDOM RANGE DEBUG: CURRENT RANDOM " +  randomIndex);
 			
 			ranLoopCt++; // Maximum of number of ads loop
-			tempCheck = false;
+			isDuplicate = false;
 
 			// Only the drawn ad is checked against shownAds, so the loop ends at the first ad not
 			// shown yet, or after ads.Count tries.
@@ -45,9 +45,9 @@ public class AdPopupUIView : UIView {
 				for(int j=0; j< shownAds.Count; j++)
 				{
 					// If the checking ad sprite is contained in shownAd list, indicate as duplicate
-					if(i == tempRan && ads[i] == shownAds[j])
+					if(i == randomIndex && ads[i] == shownAds[j])
 					{
-						tempCheck = true;
+						isDuplicate = true;
 					}
 
 
@@ -55,7 +55,7 @@ public class AdPopupUIView : UIView {
 				}
 			}
 		}
-		while(tempCheck && ranLoopCt <ads.Count);
+		while(isDuplicate && ranLoopCt <ads.Count);
 
 	// Display the chosen ad sprite and hide the rest accordingly 
 
@@ -63,14 +63,14 @@ public class AdPopupUIView : UIView {
 			
 			// Only ads whose active state must change are toggled; an ad that is already showing
 			// is not added to shownAds again.
-			if (i != tempRan && ads[i].activeSelf)
+			if (i != randomIndex && ads[i].activeSelf)
 			{
 				ads[i].SetActive(false);
 			}
-			else if (i == tempRan && !ads[i].activeSelf)
+			else if (i == randomIndex && !ads[i].activeSelf)
 			{
 				ads[i].SetActive(true);
-				shownAds.Add(ads[tempRan]);
+				shownAds.Add(ads[randomIndex]);
 			}
 		}
 
