@@ -591,7 +591,7 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	IEnumerator StartCount() {
 		yield return new WaitForSeconds (1f);
-		int newTime = (int)InGameSettings.sharedInstance().startCountdownSec;
+		int newTime = InGameSettings.sharedInstance().startCountdownSec;
 		while (newTime > 0) {
 			OnStartCountDown(newTime);
 			newTime --;
