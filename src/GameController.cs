@@ -662,7 +662,7 @@ public class GameController : MonoBehaviour
 	public void confirmGameWin(playerEnum player, playerEnum winner) {
 		confirmedPlayer += (int)player;
 		winPlayer += (int)winner;
-		if ((int)confirmedPlayer >= 3) {
+		if (confirmedPlayer >= playerEnum.Both) {
 			if (winPlayer == playerEnum.Blue || winPlayer == playerEnum.Red) {
 				Debug.Log ("confirmGameWin" + confirmedPlayer);
 				Debug.Log ("winner "+winPlayer);
