@@ -477,17 +477,17 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	private IEnumerator RefillTimer() {
 		float refilltime = (InGameSettings.sharedInstance ().questionDelaySecond + InGameSettings.sharedInstance ().questionShowDelaySecond * 2);
-		float TweenedFimount = 0;
-		while (TweenedFimount < 1f) {
+		float TweenedAmount = 0;
+		while (TweenedAmount < 1f) {
 
 			timerBar.GetComponent<UISprite> ().fillAmount = Mathf.Lerp (
 				timerBar.GetComponent<UISprite> ().fillAmount,
 				1f,
-				TweenedFimount
+				TweenedAmount
 			);
 			// The lerp factor rises from 0 to 1 over refilltime seconds, so the loop ends with the
 			// bar at 1.
-			TweenedFimount += Time.deltaTime * 1f/refilltime;
+			TweenedAmount += Time.deltaTime * 1f/refilltime;
 			yield return 1;
 		}
 	}
