@@ -48,13 +48,10 @@ public class EF_C_NGUI_Clipping_Panel_Uniform : MonoBehaviour
 		if(ParentAnchor == null)
 			return;
 		
-		GameObject rayTarget = stretchClipChange;
-		GameObject rayOrigin = UIControlClipChange;
-		
 		// Names are crossed: tOrigin belongs to stretchClipChange and tTarget to
 		// UIControlClipChange.
-		Transform tOrigin = rayTarget.transform;
-		Transform tTarget = rayOrigin.transform;
+		Transform tOrigin = stretchClipChange.transform;
+		Transform tTarget = UIControlClipChange.transform;
 		
 		if(tOrigin == null)
 			return;
