@@ -63,7 +63,7 @@ public class DebugController : MonoBehaviour {
 
 
 	[ContextMenu("TEXT LOADING SHOW")]
-	void updateLoading()
+	void showLoading()
 	{
 		PopupDialogController.sharedInstance ().showLoading ();
 	}
@@ -71,7 +71,7 @@ public class DebugController : MonoBehaviour {
 
 
 	[ContextMenu("TEXT LOADING CLOSE")]
-	void updateLoadingtwo()
+	void closeLoading()
 	{
 		PopupDialogController.sharedInstance ().closeLoading ();
 	}
