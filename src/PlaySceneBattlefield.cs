@@ -137,7 +137,7 @@ public class PlaySceneBattlefield : MonoBehaviour {
       if (currentMap.transform_troop_blue_prepare[i].childCount == 0)
         continue;
 
-      Transform trans = (Transform) currentMap.transform_troop_blue_prepare[i].GetChild(0);
+      Transform trans = currentMap.transform_troop_blue_prepare[i].GetChild(0);
       trans.parent = currentMap.transform_troop_blue_battle[i];
 
       // Randomized 2 to 2.4 s travel time staggers arrivals.
@@ -148,7 +148,7 @@ public class PlaySceneBattlefield : MonoBehaviour {
       if (currentMap.transform_troop_red_prepare[i].childCount == 0)
         continue;
 
-      Transform trans = (Transform) currentMap.transform_troop_red_prepare[i].GetChild(0);
+      Transform trans = currentMap.transform_troop_red_prepare[i].GetChild(0);
       trans.parent = currentMap.transform_troop_red_battle[i];
 
       iTween.MoveTo(trans.gameObject, iTween.Hash("position", currentMap.transform_troop_red_battle[i].TransformPoint(Vector3.zero), "time", Random.Range(2f, 2.4f), "easetype", iTween.EaseType.linear, "oncomplete", "OnEnterBattleField", "oncompletetarget", trans.gameObject));
@@ -321,7 +321,7 @@ public class PlaySceneBattlefield : MonoBehaviour {
       if (PrepareTroopPoints[i].childCount == 0)
         continue;
 
-      Transform trans = (Transform) PrepareTroopPoints[i].GetChild(0);
+      Transform trans = PrepareTroopPoints[i].GetChild(0);
       return trans.gameObject.name;
     }
     return null;
@@ -350,7 +350,7 @@ public class PlaySceneBattlefield : MonoBehaviour {
 
     for (int i = 0; i < BattleTroopPoints.Count; i++) {
       for (int j = 0; j < BattleTroopPoints[indexList[i]].childCount; j ++) {
-        Transform trans = (Transform) BattleTroopPoints[indexList[i]].GetChild(j);
+        Transform trans = BattleTroopPoints[indexList[i]].GetChild(j);
 
         if (trans.GetComponent<TroopObject>().canHit()) {
           return trans.gameObject.name;
