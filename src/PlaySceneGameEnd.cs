@@ -156,7 +156,7 @@ public class PlaySceneGameEnd : MonoBehaviour {
                         PlayerPrefs.SetInt("PRACTICE_LevelCompletedStatus",
                             PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) + side);
                     }
-                    if(PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) == 3) {
+                    if(PlayerPrefs.GetInt("PRACTICE_LevelCompletedStatus", 0) == (int) GameController.playerEnum.Both) {
                         AchievementController.sharedInstance().UnlockAchievementWithLocalId("FANTASTIC");
                     }
 
