@@ -90,7 +90,7 @@ public Transform dragLine;
 	
 	public void GenerateLevelPages()
 	{
-		TextAsset bindata= (TextAsset)Resources.Load("PracticeLevels") as TextAsset;
+		TextAsset bindata= (TextAsset)Resources.Load("PracticeLevels");
 		// Counts lines with '\n' and subtracts one, so the file must end with a newline; e.g.
 		// "a\nb\n" gives 2 levels.
 		int levelNum = bindata.text.Split('\n').Length-1;
