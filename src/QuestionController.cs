@@ -106,10 +106,10 @@ public class QuestionController : MonoBehaviour {
 
 		//Read File
 		if (currentPlayMode == "Custom") {
-			TextAsset data = Resources.Load(questionSetName[0]) as TextAsset;;
+			TextAsset data = Resources.Load(questionSetName[0]) as TextAsset;
 
 			for (int i = 0; i < 4; i++) {
-				data = Resources.Load(questionSetName[i]) as TextAsset;;
+				data = Resources.Load(questionSetName[i]) as TextAsset;
 				if (PlayerPrefs.GetString (questionSetName[i]) == "ON") {
 				
 					// Each line is one question in the form "equation,answer"; empty lines, such as
@@ -147,7 +147,7 @@ public class QuestionController : MonoBehaviour {
 			// Fields from index 4 on name the question files for this stage, loaded as "Level"
 			// plus the name.
 			for (int i = 4; i < config.Split (',').Length; i++) {
-				TextAsset filename = (TextAsset)Resources.Load (("Level" + config.Split (',')[i]).ToString ());
+				TextAsset filename = (TextAsset)Resources.Load ("Level" + config.Split (',')[i]);
 				Debug.Log ("Level MathWarLevel" + data.text.Split ("\n"[0])[level].Split (',')[i]);
 				availableQuestions.AddRange (filename.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
 
