@@ -147,9 +147,9 @@ public class QuestionController : MonoBehaviour {
 			// Fields from index 4 on name the question files for this stage, loaded as "Level"
 			// plus the name.
 			for (int i = 4; i < config.Split (',').Length; i++) {
-				TextAsset filename = (TextAsset)Resources.Load ("Level" + config.Split (',')[i]);
+				TextAsset questionFile = (TextAsset)Resources.Load ("Level" + config.Split (',')[i]);
 				Debug.Log ("Level MathWarLevel" + data.text.Split ("\n"[0])[level].Split (',')[i]);
-				availableQuestions.AddRange (filename.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
+				availableQuestions.AddRange (questionFile.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
 
 			}
 			totalQuestionNo = availableQuestions.Count;
@@ -194,11 +194,11 @@ public class QuestionController : MonoBehaviour {
 		Debug.Log ("GenerateQuestion");
 
 		int questionNo = UnityEngine.Random.Range (0, tempAvailableQuestions.Count);
-		string[] questionAandAnswer = tempAvailableQuestions [questionNo].Split (","[0]);
+		string[] questionAndAnswer = tempAvailableQuestions [questionNo].Split (","[0]);
 
-		currentQuestion = questionAandAnswer [0];
+		currentQuestion = questionAndAnswer [0];
 		// Any answer field that contains "T" counts as true.
-		if (questionAandAnswer [1].Contains ("T")) {//correct answer == true
+		if (questionAndAnswer [1].Contains ("T")) {//correct answer == true
 			currentAnswer = true;
 		} else {
 			currentAnswer = false;
