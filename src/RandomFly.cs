@@ -11,7 +11,7 @@ public class RandomFly : MonoBehaviour {
 	private Vector3 scale;
 	public float walkScale = 0.4f;
 	private float posRange_horizontal = 30;
-	private  float posRange_vertical = 0.15f;
+	private  float scaleRange = 0.15f;
 	public bool isEnableWalk;
 	// Use this for initialization
 	void Start () {
@@ -56,7 +56,7 @@ public class RandomFly : MonoBehaviour {
 		float t = 0;
 		// Offsets are drawn as non-negative; signs are randomised only when the object sits at the
 		// origin, otherwise the bound checks below may flip them.
-		x = Random.Range(0f, posRange_horizontal); y = Random.Range(0f, posRange_horizontal); t = Random.Range(0f, posRange_vertical);
+		x = Random.Range(0f, posRange_horizontal); y = Random.Range(0f, posRange_horizontal); t = Random.Range(0f, scaleRange);
 		{
 			if (position == Vector3.zero) {
 			x *= Random.Range(0f,1f) < 0.5f ? -1 : 1; y *= Random.Range(0f,1f) < 0.5f ? -1 : 1; t*= Random.Range(0f,1f) < 0.5f ? -1 : 1;
@@ -96,17 +96,17 @@ public class RandomFly : MonoBehaviour {
 			}
 
 
-			// Scale is held within 1 ± posRange_vertical, e.g. 0.85 to 1.15 with the default.
-			if (scale.x + t > 1 + posRange_vertical) {
+			// Scale is held within 1 ± scaleRange, e.g. 0.85 to 1.15 with the default.
+			if (scale.x + t > 1 + scaleRange) {
 				if (Random.Range(0f,1f) < 0.5f) {
-					t = 1 + posRange_vertical - scale.x;
+					t = 1 + scaleRange - scale.x;
 				} else {
 					t *= -1f;
 				}
 			}
-			else if (scale.x + t < 1 - posRange_vertical) {
+			else if (scale.x + t < 1 - scaleRange) {
 				if (Random.Range(0f,1f) < 0.5f) {
-					t = (1 - posRange_vertical) - scale.x;
+					t = (1 - scaleRange) - scale.x;
 				} else {
 					t *= -1f;
 				}
@@ -122,8 +122,8 @@ public class RandomFly : MonoBehaviour {
 			tweener.onFinished.Clear();
 			tweener.onFinished.Add(new EventDelegate(moveNext));
 
-			TweenScale tweener2 = TweenScale.Begin(this.gameObject, Random.Range(2f,4.5f), scale);
-			tweener2.method = UITweener.Method.EaseInOut;
+			TweenScale scaleTweener = TweenScale.Begin(this.gameObject, Random.Range(2f,4.5f), scale);
+			scaleTweener.method = UITweener.Method.EaseInOut;
 		}
 
 		// Walking stays off until the position tween calls moveNext, so a new move starts only
