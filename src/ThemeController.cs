@@ -67,13 +67,13 @@ public class ThemeController : MonoBehaviour {
 	public void ChangeTheme(ThemeStyle style){
 		currentTheme = style;
 
-		ThemeSprite[] list1 = root.GetComponentsInChildren<ThemeSprite>(true);
-		foreach(ThemeSprite s in list1){
+		ThemeSprite[] themeSprites = root.GetComponentsInChildren<ThemeSprite>(true);
+		foreach(ThemeSprite s in themeSprites){
 			s.ChangeTheme();
 		}
 
-		ThemeObject[] list2 = root.GetComponentsInChildren<ThemeObject>(true);
-		foreach(ThemeObject s in list2){
+		ThemeObject[] themeObjects = root.GetComponentsInChildren<ThemeObject>(true);
+		foreach(ThemeObject s in themeObjects){
 			s.ChangeTheme();
 		}
 	}
