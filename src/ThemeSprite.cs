@@ -125,11 +125,11 @@ public class ThemeSprite : MonoBehaviour
         if (!isEnable)
             return;
 
-        ThemeController.ThemedSprite r = GetThemeInfo(ThemeController.sharedInstance().currentTheme.ToString());
+        ThemeController.ThemedSprite themedSprite = GetThemeInfo(ThemeController.sharedInstance().currentTheme.ToString());
 
         // Themes with no sprite entry leave the object completely untouched, including its active
         // state.
-        if (r == null)
+        if (themedSprite == null)
             return;
 
         // An inactive theme hides the target, or this object when no target is set, but the sprite
@@ -145,8 +145,8 @@ public class ThemeSprite : MonoBehaviour
         switch (spriteType)
         {
             case SpriteType.UISprite:
-                GetComponent<UISprite>().atlas = r.atlas;
-                GetComponent<UISprite>().spriteName = r.spritename;
+                GetComponent<UISprite>().atlas = themedSprite.atlas;
+                GetComponent<UISprite>().spriteName = themedSprite.spritename;
 
                 if (GetComponent<UIProgressBar>() != null)
                 {
@@ -157,9 +157,9 @@ public class ThemeSprite : MonoBehaviour
 
                 // A size of zero means the entry has no size of its own, so the size captured at
                 // Awake is restored.
-                if (r.spriteSize != Vector2.zero)
+                if (themedSprite.spriteSize != Vector2.zero)
                 {
-                    GetComponent<UISprite>().SetDimensions((int)r.spriteSize.x, (int)r.spriteSize.y);
+                    GetComponent<UISprite>().SetDimensions((int)themedSprite.spriteSize.x, (int)themedSprite.spriteSize.y);
                 }
                 else
                 {
@@ -168,10 +168,10 @@ public class ThemeSprite : MonoBehaviour
 
                 break;
             case SpriteType.UI2DSprite:
-                GetComponent<UI2DSprite>().sprite2D = r.sprite;
-                if (r.spriteSize != Vector2.zero)
+                GetComponent<UI2DSprite>().sprite2D = themedSprite.sprite;
+                if (themedSprite.spriteSize != Vector2.zero)
                 {
-                    GetComponent<UI2DSprite>().SetDimensions((int)r.spriteSize.x, (int)r.spriteSize.y);
+                    GetComponent<UI2DSprite>().SetDimensions((int)themedSprite.spriteSize.x, (int)themedSprite.spriteSize.y);
                 }
                 else
                 {
@@ -179,12 +179,12 @@ public class ThemeSprite : MonoBehaviour
                 }
                 break;
             case SpriteType.spriteRenderer:
-                GetComponent<SpriteRenderer>().sprite = r.sprite;
-                if (r.spriteSize != Vector2.zero)
+                GetComponent<SpriteRenderer>().sprite = themedSprite.sprite;
+                if (themedSprite.spriteSize != Vector2.zero)
                 {
                     // For a SpriteRenderer, the configured size is used as the scale, with z fixed
                     // at 1.
-                    transform.localScale = new Vector3(r.spriteSize.x, r.spriteSize.y, 1);
+                    transform.localScale = new Vector3(themedSprite.spriteSize.x, themedSprite.spriteSize.y, 1);
                 }
                 else
                 {
