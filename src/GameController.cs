@@ -477,17 +477,17 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	private IEnumerator RefillTimer() {
 		float refilltime = (InGameSettings.sharedInstance ().questionDelaySecond + InGameSettings.sharedInstance ().questionShowDelaySecond * 2);
-		float TweenedFimount = 0;
-		while (TweenedFimount < 1f) {
+		float TweenedAmount = 0;
+		while (TweenedAmount < 1f) {
 
 			timerBar.GetComponent<UISprite> ().fillAmount = Mathf.Lerp (
 				timerBar.GetComponent<UISprite> ().fillAmount,
 				1f,
-				TweenedFimount
+				TweenedAmount
 			);
 			// The lerp factor rises from 0 to 1 over refilltime seconds, so the loop ends with the
 			// bar at 1.
-			TweenedFimount += Time.deltaTime * 1f/refilltime;
+			TweenedAmount += Time.deltaTime * 1f/refilltime;
 			yield return 1;
 		}
 	}
@@ -591,7 +591,7 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	IEnumerator StartCount() {
 		yield return new WaitForSeconds (1f);
-		int newTime = (int)InGameSettings.sharedInstance().startCountdownSec;
+		int newTime = InGameSettings.sharedInstance().startCountdownSec;
 		while (newTime > 0) {
 			OnStartCountDown(newTime);
 			newTime --;
@@ -662,7 +662,7 @@ public class GameController : MonoBehaviour
 	public void confirmGameWin(playerEnum player, playerEnum winner) {
 		confirmedPlayer += (int)player;
 		winPlayer += (int)winner;
-		if ((int)confirmedPlayer >= 3) {
+		if (confirmedPlayer >= playerEnum.Both) {
 			if (winPlayer == playerEnum.Blue || winPlayer == playerEnum.Red) {
 				Debug.Log ("confirmGameWin" + confirmedPlayer);
 				Debug.Log ("winner "+winPlayer);

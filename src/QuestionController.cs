@@ -106,10 +106,10 @@ public class QuestionController : MonoBehaviour {
 
 		//Read File
 		if (currentPlayMode == "Custom") {
-			TextAsset data = Resources.Load(questionSetName[0]) as TextAsset;;
+			TextAsset data = Resources.Load(questionSetName[0]) as TextAsset;
 
 			for (int i = 0; i < 4; i++) {
-				data = Resources.Load(questionSetName[i]) as TextAsset;;
+				data = Resources.Load(questionSetName[i]) as TextAsset;
 				if (PlayerPrefs.GetString (questionSetName[i]) == "ON") {
 				
 					// Each line is one question in the form "equation,answer"; empty lines, such as
@@ -147,9 +147,9 @@ public class QuestionController : MonoBehaviour {
 			// Fields from index 4 on name the question files for this stage, loaded as "Level"
 			// plus the name.
 			for (int i = 4; i < config.Split (',').Length; i++) {
-				TextAsset filename = (TextAsset)Resources.Load (("Level" + config.Split (',')[i]).ToString ());
+				TextAsset questionFile = (TextAsset)Resources.Load ("Level" + config.Split (',')[i]);
 				Debug.Log ("Level MathWarLevel" + data.text.Split ("\n"[0])[level].Split (',')[i]);
-				availableQuestions.AddRange (filename.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
+				availableQuestions.AddRange (questionFile.text.Split (new char[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries));
 
 			}
 			totalQuestionNo = availableQuestions.Count;
@@ -194,11 +194,11 @@ public class QuestionController : MonoBehaviour {
 		Debug.Log ("GenerateQuestion");
 
 		int questionNo = UnityEngine.Random.Range (0, tempAvailableQuestions.Count);
-		string[] questionAandAnswer = tempAvailableQuestions [questionNo].Split (","[0]);
+		string[] questionAndAnswer = tempAvailableQuestions [questionNo].Split (","[0]);
 
-		currentQuestion = questionAandAnswer [0];
+		currentQuestion = questionAndAnswer [0];
 		// Any answer field that contains "T" counts as true.
-		if (questionAandAnswer [1].Contains ("T")) {//correct answer == true
+		if (questionAndAnswer [1].Contains ("T")) {//correct answer == true
 			currentAnswer = true;
 		} else {
 			currentAnswer = false;
