@@ -48,8 +48,6 @@ public class EF_C_NGUI_Clipping_Panel_Uniform : MonoBehaviour
 		if(ParentAnchor == null)
 			return;
 		
-		// Names are crossed: tOrigin belongs to stretchClipChange and tTarget to
-		// UIControlClipChange.
 		Transform tOrigin = stretchClipChange.transform;
 		Transform tTarget = UIControlClipChange.transform;
 		
