@@ -141,7 +141,7 @@ public class AppController : MonoBehaviour
 		}
 
 		// Needs an initialised instance; this throws if AppController has not woken yet.
-		_instance.currentScene = nextScene;;
+		_instance.currentScene = nextScene;
 		Debug.Log("currentScene " + _instance.currentScene);
 		if (OnSwitchScene != null) 
 		{
