@@ -194,17 +194,15 @@ public class AchievementUIView : MonoBehaviour
     public void InitAchievementPanel()
     {
 
-        GameObject rows = localReachPoints;
-
         // Resets every milestone row to not completed so marks from an earlier load don't persist;
         // LoadLocalDataToUI sets them again.
-        foreach (AchievementItem item in rows.GetComponentsInChildren<AchievementItem>())
+        foreach (AchievementItem item in localReachPoints.GetComponentsInChildren<AchievementItem>())
         {
             item.InitItem(item.pointLabel.text, false);
         }
-        rows.GetComponent<AutoFixResolution>().makeTransform();
-        rows.GetComponent<UIGrid>().Reposition();
-        rows.transform.parent.gameObject.GetComponent<UIScrollView>().ResetPosition();
+        localReachPoints.GetComponent<AutoFixResolution>().makeTransform();
+        localReachPoints.GetComponent<UIGrid>().Reposition();
+        localReachPoints.transform.parent.gameObject.GetComponent<UIScrollView>().ResetPosition();
 
     }
     [ContextMenu("Load Local Data")]
